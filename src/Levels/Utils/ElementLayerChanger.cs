@@ -1,0 +1,51 @@
+using Configs;
+using UnityEngine;
+
+namespace Levels.Utils
+{
+	public class ElementLayerChanger : MonoBehaviour
+	{
+		[SerializeField]
+		private LayerMask EnableLayer;
+
+		private int? _originLayer;
+
+		public void SetLayer(int lareyValue)
+		{
+			GameObjectUtils.SetLayerRecursively(base.gameObject, lareyValue);
+		}
+
+		public void DisableElement()
+		{
+			SetLayer(LayerConfig.Instance.CameraIgnoreLayerIndex);
+		}
+
+		public void EnableElement()
+		{
+			// Takes the index of the mask's highest set bit; a mask with 8 (binary 1000) gives
+			// layer 3. Only one layer is expected to be set.
+			SetLayer(Mathf.RoundToInt(Mathf.Log(EnableLayer.value, 2f)));
+		}
+
+		public void RestoreElement()
+		{
+			SetLayer(originLayer);
+		}
+
+		/// <summary>
+		/// Captured on first read, so it must be read before any SetLayer call or it will record
+		/// the changed layer.
+		/// </summary>
+		private int originLayer
+		{
+			get
+			{
+				if (!_originLayer.HasValue)
+				{
+					_originLayer = base.gameObject.layer;
+				}
+				return _originLayer.Value;
+			}
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+namespace Utils.Camera
+{
+    public class CameraAccelerometr : MonoBehaviour
+    {
+        [SerializeField]
+        float rotXPower;
+        [SerializeField]
+        float rotZPower;
+        [SerializeField]
+        float Speed;
+
+        Vector3 acc;
+        Vector3 tmpVec = Vector3.zero;
+        Vector3 initRot;
+
+        private void Awake()
+        {
+            initRot = transform.localEulerAngles;
+        }
+
+        void Update()
+        {
+
+            acc = Accelerometr.acceleration;
+            
+            // Tilt on x turns the camera about y and tilt on y turns it about z, offset from the
+            // rotation at Awake.
+            tmpVec.y = acc.x * rotXPower;
+            tmpVec.z = acc.y * rotZPower;
+            // Euler angles are lerped directly, so crossing 0 and 360 can take the long way round.
+            transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, initRot + tmpVec, Time.deltaTime * Speed);
+
+        }
+    }
+}

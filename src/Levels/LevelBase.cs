@@ -1,4 +1,3 @@
-using Audio.AudioSources;
 using DG.Tweening;
 using Hero.Collectable;
 using Levels.Elements;

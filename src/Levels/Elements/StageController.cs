@@ -1,7 +1,7 @@
 using Levels.Elements.ElementsTriggers;
 using UnityEngine;
 using Utils;
-using static Utils.MaterialUtils;
+using Utils.MaterialUtils;
 
 namespace Levels.Elements
 {

@@ -1,9 +1,9 @@
 using Animations;
 using Configs;
-using GameController;
 using Levels.Elements;
 using Sirenix.OdinInspector;
 using UnityEngine;
+using Utils.GameObjects;
 using UnityEngine.Events;
 
 namespace Levels.Helpers

@@ -3,7 +3,6 @@ using RalleTix.ObservableEvent;
 using Sirenix.OdinInspector;
 using Animations;
 using Configs;
-using GameController;
 using DG.Tweening;
 using UnityEngine.Events;
 

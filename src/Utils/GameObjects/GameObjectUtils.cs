@@ -3,7 +3,7 @@ using System;
 
 namespace Utils.GameObjects
 {
-    public class GameObjectUtils
+    public static class GameObjectUtils
     {
         /// <summary>
         /// set game object enable disable by layer 
@@ -33,7 +33,7 @@ namespace Utils.GameObjects
         /// <param name="obj"></param>
         /// <param name="newLayer"></param>
         /// <param name="type">if want exclude object witch have same component</param>
-        public static void SetLayerRecursively(GameObject obj, int newLayer, Type type = null)
+        public static void SetLayerRecursively(this GameObject obj, int newLayer, Type type = null)
         {
             if (null == obj) {
                 return;

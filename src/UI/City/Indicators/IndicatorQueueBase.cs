@@ -104,7 +104,7 @@ namespace UI.City.Indicators
         {
             // Full queues and duplicates are refused. Accepted indicators are reparented here with
             // zero local rotation so they move and turn with the queue.
-            if (queue.Count < Capacity && !queue.Contains(rTran))
+            if (rTran != null && queue.Count < Capacity && !queue.Contains(rTran))
             {
                 queue.Add(rTran);
                 rTran.rt.SetParent(transform);
@@ -168,7 +168,15 @@ namespace UI.City.Indicators
         /// </summary>
         protected virtual void ShowTappEffect(TapType tapType, int inputIndex)
         {
-            tapEffect.ShowEffect(tapType);
+            ShowTappEffect(tapType);
+        }
+
+        protected virtual void ShowTappEffect(TapType tapType)
+        {
+            // Shows only while the effect object is active, which is between InitElement or
+            // ResetElement and LevelExited.
+            if (tapEffect.gameObject.activeSelf)
+                tapEffect.ShowEffect(tapType);
         }
 
         void ShowGood()
@@ -240,6 +248,7 @@ namespace UI.City.Indicators
             queue.Clear();
             canvasGroup.alpha = 0f;
             tapIndexexHistory.Clear();            
+            tapEffect.gameObject.SetActive(true);
         }
 
         /// <summary>
@@ -248,6 +257,9 @@ namespace UI.City.Indicators
         public virtual void InitElement(LevelBase level)
         {
             ScoreCounter.instance.OnTapEvent += OnTapEventReceived;
+            tapEffect.gameObject.SetActive(true);
+            // Expects an IndicatorsController on the parent, otherwise it stores null.
+            tapEffect.indicatorsController = transform.parent.GetComponent<IndicatorsController>();
         }
 
         /// <summary>
@@ -280,6 +292,7 @@ namespace UI.City.Indicators
         public virtual void LevelExited()
         {
             ScoreCounter.instance.OnTapEvent -= OnTapEventReceived;
+            tapEffect.gameObject.SetActive(false);
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Levels.Elements;
+using PelviNia.AndroidNativeAudio;
 using UnityEngine;
 using UnityEngine.Events;
 using Utils;

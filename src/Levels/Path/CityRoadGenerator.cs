@@ -22,6 +22,15 @@ namespace Levels.Path
 			PathPart[] pathParts = path.GetComponentsInChildren<PathPart>();
 			for (int i = 0; i < pathParts.Length; i++)
 			{
+				// One road piece per part, turned like the part, placed at EndPosLocalOffset in the
+				// part's space and stretched along z by the part's length.
+				Transform part = pathParts[i].transform;
+				GameObject road = Object.Instantiate(prefab, base.transform);
+				road.transform.position = part.TransformPoint(EndPosLocalOffset);
+				road.transform.rotation = part.rotation;
+				Vector3 scale = prefab.transform.localScale;
+				scale.z = pathParts[i].Distance * BodyScaller;
+				road.transform.localScale = scale;
 			}
 		}
 	}

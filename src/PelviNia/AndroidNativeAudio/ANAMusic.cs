@@ -42,4 +42,100 @@ namespace PelviNia.AndroidNativeAudio
             Callback(mediaPlayer.Call<int>("getAudioSessionId"));
         }
     }
+
+    /// <summary>
+    /// Native music players by id. Calls with an id that has no player are ignored.
+    /// </summary>
+    public static class ANAMusic
+    {
+        private static readonly System.Collections.Generic.Dictionary<int, AndroidMediaPlayer> players = new System.Collections.Generic.Dictionary<int, AndroidMediaPlayer>();
+
+        public static void setVolume(int musicID, float volume)
+        {
+            AndroidMediaPlayer player;
+            if (players.TryGetValue(musicID, out player))
+                player.AndroidJavaObject.Call("setVolume", volume, volume);
+        }
+
+        /// <summary>
+        /// position is in milliseconds.
+        /// </summary>
+        public static void seekTo(int musicID, int position)
+        {
+            AndroidMediaPlayer player;
+            if (players.TryGetValue(musicID, out player))
+                player.AndroidJavaObject.Call("seekTo", position);
+        }
+
+        /// <summary>
+        /// onComplete, when given, is called when the player reaches the end of its clip.
+        /// </summary>
+        public static void play(int musicID, Action<int> onComplete = null)
+        {
+            AndroidMediaPlayer player;
+            if (players.TryGetValue(musicID, out player))
+            {
+                if (onComplete != null)
+                    player.AndroidJavaObject.Call("setOnCompletionListener", new OnCompletionListener(onComplete));
+                player.AndroidJavaObject.Call("start");
+            }
+        }
+
+        public static void pause(int musicID)
+        {
+            AndroidMediaPlayer player;
+            if (players.TryGetValue(musicID, out player))
+                player.AndroidJavaObject.Call("pause");
+        }
+
+        public static void release(int musicID)
+        {
+            AndroidMediaPlayer player;
+            if (players.TryGetValue(musicID, out player))
+            {
+                player.AndroidJavaObject.Call("release");
+                players.Remove(musicID);
+            }
+        }
+
+        public static void setLooping(int musicID, bool looping)
+        {
+            AndroidMediaPlayer player;
+            if (players.TryGetValue(musicID, out player))
+                player.AndroidJavaObject.Call("setLooping", looping);
+        }
+
+        public static void setPlayInBackground(int musicID, bool playInBackground)
+        {
+            AndroidMediaPlayer player;
+            if (players.TryGetValue(musicID, out player))
+                player.PlayInBackground = playInBackground;
+        }
+
+        /// <summary>
+        /// Going to the background pauses the players that may not play there, remembering which
+        /// were playing; coming back restarts those.
+        /// </summary>
+        public static void OnApplicationPause(bool isPaused)
+        {
+            foreach (AndroidMediaPlayer player in players.Values)
+            {
+                if (player.PlayInBackground)
+                    continue;
+                if (isPaused)
+                {
+                    player.WasPlaying = player.AndroidJavaObject.Call<bool>("isPlaying");
+                    if (player.WasPlaying)
+                        player.AndroidJavaObject.Call("pause");
+                    player.IsAllPaused = true;
+                }
+                else if (player.IsAllPaused)
+                {
+                    if (player.WasPlaying)
+                        player.AndroidJavaObject.Call("start");
+                    player.IsAllPaused = false;
+                }
+            }
+        }
+    }
 }

@@ -82,4 +82,66 @@ namespace Utils.RenderSettingsUtils
             }
         }
     }
+
+    [System.Serializable]
+    public class RenderSettingsFogAnimation : RenderSettingsAnimationBase
+    {
+        public Color fogColor;
+        public float fogStartDistance;
+        public float fogEndDistance;
+        Color startFogColor;
+        float startFogStartDistance;
+        float startFogEndDistance;
+        Color initFogColor;
+        float initFogStartDistance;
+        float initFogEndDistance;
+        bool isAnimating;
+        float starTime;
+        float progress;
+        public override void StartAnimation(float time)
+        {
+            isAnimating = true;
+            starTime = time;
+            startFogColor = RenderSettings.fogColor;
+            startFogStartDistance = RenderSettings.fogStartDistance;
+            startFogEndDistance = RenderSettings.fogEndDistance;
+        }
+
+        public override void StopAnimation()
+        {
+            isAnimating = false;
+        }
+
+        public override void ResetAnimation()
+        {
+            StopAnimation();
+            RenderSettings.fogColor = initFogColor;
+            RenderSettings.fogStartDistance = initFogStartDistance;
+            RenderSettings.fogEndDistance = initFogEndDistance;
+        }
+
+        /// <summary>
+        /// Records the fog at level start so ResetAnimation can restore it.
+        /// </summary>
+        public override void InitAnimation(LevelBase level)
+        {
+            initFogColor = RenderSettings.fogColor;
+            initFogStartDistance = RenderSettings.fogStartDistance;
+            initFogEndDistance = RenderSettings.fogEndDistance;
+        }
+
+        public override void UpdateAnimation(float time)
+        {
+            if (isAnimating) {
+                // Color.Lerp and Mathf.Lerp clamp anything past 1.
+                progress = (time - starTime)/ duration;
+                RenderSettings.fogColor = Color.Lerp(startFogColor, fogColor, progress);
+                RenderSettings.fogStartDistance = Mathf.Lerp(startFogStartDistance, fogStartDistance, progress);
+                RenderSettings.fogEndDistance = Mathf.Lerp(startFogEndDistance, fogEndDistance, progress);
+                if (progress >= 1) {
+                    StopAnimation();
+                }
+            }
+        }
+    }
 }

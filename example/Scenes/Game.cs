@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Example
+{
+	/// <summary>The build settings: the scenes in build order, and starting the game at the menu.</summary>
+	public static class Game
+	{
+		public const float FrameTime = 1f / 60f;
+
+		public static void RegisterScenes()
+		{
+			EngineHost.RegisterScene("Menu", MenuScene.Build);
+			EngineHost.RegisterScene("Day1", () => LevelScene.Build(LevelScene.Day1));
+			EngineHost.RegisterScene("Day2", () => LevelScene.Build(LevelScene.Day2));
+			EngineHost.RegisterScene("Day3", () => LevelScene.Build(LevelScene.Day3));
+		}
+
+		/// <summary>A fresh engine with the scenes registered, the menu loaded and one frame run;
+		/// beforeLoad runs just before the menu loads (e.g. to listen for scene loads).</summary>
+		public static void Start(Action beforeLoad = null)
+		{
+			EngineHost.Reset();
+			RegisterScenes();
+			beforeLoad?.Invoke();
+			SceneManager.LoadScene("Menu");
+			EngineHost.Step(FrameTime);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+public enum GameState
+{
+	MENU,
+	TAP_TO_PLAY,
+	GAMEPLAY,
+	PAUSE,
+	PRE_GAME_OVER,
+	GAME_OVER,
+	LEVEL_COMPLETED
+}

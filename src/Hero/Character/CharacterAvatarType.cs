@@ -1,0 +1,9 @@
+namespace Hero.Character
+{
+    public enum CharacterAvatarType
+    {
+        Boy,
+        Girl,
+        Robot
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Levels.Elements
+{
+    public interface ITriggerTimeElement
+    {
+        GameObject gameObject { get; }
+
+        void SetTriggerTime(float time);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Levels
+{
+	[System.Serializable]
+	public struct TapTime
+	{
+		public float time;
+	}
+}

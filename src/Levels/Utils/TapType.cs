@@ -1,0 +1,10 @@
+namespace Levels.Utils
+{
+	public enum TapType
+	{
+		Perfect,
+		Good,
+		Early,
+		Late
+	}
+}

@@ -1,0 +1,7 @@
+namespace Triggers
+{
+    public interface ITrigerable
+    {
+        void TriggerMe(Trigger trigger);
+    }
+}

@@ -20,7 +20,8 @@ namespace Example
 		public static void Main()
 		{
 			Game.Start(() => SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("scene loaded: " + scene.name));
-			GameController.Instance.OnGameStateChangedEvent += (state, args) => Console.WriteLine("state -> " + state);
+			GameController.Instance.OnGameStateChangedEvent += (state, args) => Console.WriteLine("state -> " + state
+				+ (state == GameState.LEVEL_COMPLETED ? ", stars " + LevelSettings.Current.StarsCollected : ""));
 			ScoreCounter.instance.OnScoreChanged += (score, max) => maxScore = max;
 			ScoreCounter.instance.OnTapEvent += (type, index) =>
 				Console.WriteLine("tap #" + index + " " + type + ", score " + ScoreCounter.instance.Score + "/" + maxScore);

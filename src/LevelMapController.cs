@@ -37,9 +37,8 @@ public class LevelMapController : MonoBehaviour
         {
             buttons[i].CheckIfLockLevel(buttons[i - 1]);
         }
-        // Path i-1 reflects the lock state of button i. This loop covers buttons 1 to Length-2, so
-        // each path array needs at least Length-2 entries.
-        for (int i = 1; i < buttons.Length - 1; i++)
+        // Path i-1 reflects the lock state of button i, so each path array needs Length-1 entries.
+        for (int i = 1; i < buttons.Length; i++)
         {
             bool locked = buttons[i].isLocked;
             lockedPaths[i - 1].SetActive(locked);

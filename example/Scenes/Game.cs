@@ -18,9 +18,13 @@ namespace Example
 		}
 
 		/// <summary>A fresh engine with the scenes registered, the menu loaded and one frame run;
-		/// beforeLoad runs just before the menu loads (e.g. to listen for scene loads).</summary>
+		/// beforeLoad runs just before the menu loads (e.g. to listen for scene loads). Objects of an
+		/// earlier start are destroyed first, so they leave the game's singletons.</summary>
 		public static void Start(Action beforeLoad = null)
 		{
+			foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+				if (t != null && t.parent == null)
+					UnityEngine.Object.DestroyImmediate(t.gameObject);
 			EngineHost.Reset();
 			RegisterScenes();
 			beforeLoad?.Invoke();

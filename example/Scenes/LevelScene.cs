@@ -109,7 +109,6 @@ namespace Example
 
 		public static void Build(LevelSpec spec)
 		{
-			float end = spec.EndTime;
 			var road = new Material(Shader.Find("Standard")) { name = "Road" };
 			var wrong = new Material(Shader.Find("Standard")) { name = "WrongRoad" };
 
@@ -134,7 +133,7 @@ namespace Example
 			Add<Accelerometr>(systems);
 			Set(Add<AudioCalibration>(systems), "trans", Obj("CalibrationProbe", systems.transform).transform);
 			LevelEffectsMidiReader midi = Add<LevelEffectsMidiReader>(systems);
-			midi.MidiFile = new TextAsset(Midi(spec));
+			midi.MidiFile = new TextAsset(MidiText(spec));
 			midi.BPM = 120f;
 
 			GameObject root = Obj(spec.Scene, null);
@@ -271,7 +270,7 @@ namespace Example
 			Set(p, "StartTime", from);
 			Set(p, "Endtime", to);
 			Set(p, "requireTap", tap);
-			Set(p, "EndPos", Obj("End", p.transform, new Vector3(0f, 0.5f, length)).transform);
+			Set(p, "EndPos", Obj("End", p.transform, new Vector3(0f, length > 0f ? 0.5f : 0f, length)).transform);
 			p.pathBody = Mesh("Body", p.transform, road, new Vector3(0f, 0f, length * 0.5f)).transform;
 			p.pathBody.localScale = new Vector3(2f, 0.1f, Mathf.Max(length, 0.1f));
 			if (type == PathType.Jump)
@@ -294,7 +293,7 @@ namespace Example
 		}
 
 		/// <summary>mf2t text: channel 1 marks each tap (clock pulse), channel 2 every beat (sparks).</summary>
-		static string Midi(LevelSpec spec)
+		static string MidiText(LevelSpec spec)
 		{
 			var sb = new StringBuilder("MFile 1 1 480\nMTrk\n");
 			foreach (float tap in spec.TapTimes)
@@ -360,13 +359,13 @@ namespace Example
 			q.tapIndicator = Img("TapColor", q.transform);
 			q.IdleColor = Color.white;
 			q.GoodColor = Color.green;
-			q.PerfectColor = Color.cyan;
+			q.PerfectColor = new Color(0f, 1f, 1f, 1f);
 			q.BadColor = Color.red;
 			q.ColorDuration = 0.3f;
 			TapEffect fx = Add<TapEffect>("TapEffect", q.transform);
-			fx.PerfectColor = Color.cyan;
+			fx.PerfectColor = new Color(0f, 1f, 1f, 1f);
 			fx.GoodColor = Color.green;
-			fx.EarlyColor = Color.yellow;
+			fx.EarlyColor = new Color(1f, 0.92f, 0.016f, 1f);
 			fx.LateColor = Color.red;
 			q.tapEffect = fx;
 			return q;
@@ -398,7 +397,7 @@ namespace Example
 		{
 			float end = spec.EndTime;
 			StagesController stages = Add<StagesController>("Stages", root);
-			Stage(stages.transform, "Dawn", 0f, 0f, Color.gray, 20f, 80f, road);
+			Stage(stages.transform, "Dawn", 0f, 0f, new Color(0.5f, 0.5f, 0.5f, 1f), 20f, 80f, road);
 			Stage(stages.transform, "Noon", end * 0.5f, 2f, Color.white, 30f, 120f, road);
 
 			RenderSettingsTrigger light = Add<RenderSettingsTrigger>("RenderSettings", root);
@@ -429,10 +428,10 @@ namespace Example
 			sideSwitch.TriggerTime = end * 0.5f;
 			sideSwitch.OnTriggered.AddListener(() => sides.ShowSide(1));
 
-			// A coin in the middle of each stretch that moves.
+			// A coin in the middle of each stretch that moves (over a jump: at its top).
 			for (int i = 0; i < parts.Length; i++)
 				if (pos[i] != pos[i + 1])
-					Add<CollectableBase>("Coin" + i, root, (pos[i] + pos[i + 1]) * 0.5f + new Vector3(0f, 0.5f, 0f));
+					Add<CollectableBase>("Coin" + i, root, (pos[i] + pos[i + 1]) * 0.5f + new Vector3(0f, parts[i].pathType == PathType.Jump ? 2.5f : 0.5f, 0f));
 
 			RocketCubeExplosion rocket = Add<RocketCubeExplosion>("Rocket", root, new Vector3(5f, 0f, 10f));
 			rocket.CubeRenderer = Add<MeshRenderer>(rocket.gameObject);

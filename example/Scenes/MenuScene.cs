@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Hero.Character;
 using Levels;
 using PelviNia.AndroidNativeAudio;
@@ -72,7 +71,7 @@ namespace Example
 			mapController.playButton = play.gameObject;
 			mapController.buttonUiShowPos = new Vector3(0f, -800f, 0f);
 			mapController.buttonUiHidePos = new Vector3(0f, -1200f, 0f);
-			mapController.highlightColor = Color.yellow;
+			mapController.highlightColor = new Color(1f, 0.92f, 0.016f, 1f);
 			mapController.defColor = Color.white;
 			Material gold = new Material(Shader.Find("Standard")) { name = "Star" };
 			for (int i = 0; i < Markers.Length; i++)
@@ -138,7 +137,7 @@ namespace Example
 				changer.typeToChange = type;
 				changer.scrollRect = scroll;
 				changer.selected = Img("Selected", b.transform);
-				changer.selected.enabled = type == UserCharacterAvatar.instance.AvatarType;
+				changer.selected.enabled = false;
 				b.onClick.AddListener(changer.Apply);
 			}
 

@@ -75,6 +75,15 @@ namespace UnityEngine
             return null;
         }
 
+        // Every component of that type on objects active in the hierarchy.
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (Component c in EngineHost.components)
+                if (!c.m_Destroyed && c is T t && c.gameObject.activeInHierarchy) list.Add(t);
+            return list.ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }

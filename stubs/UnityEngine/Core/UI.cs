@@ -15,6 +15,8 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Image : Graphic

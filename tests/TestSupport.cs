@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class TestSupport
+    {
+        [ModuleInitializer]
+        internal static void UseTempDataPath()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        }
+
+        /// <summary>
+        /// Active objects are destroyed first so their OnDisable/OnDestroy leave the plain singletons;
+        /// then no objects, scenes, tweens or saved data, and the game back in MENU.
+        /// </summary>
+        public static void CleanWorld()
+        {
+            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+                if (t != null && t.parent == null) UnityEngine.Object.DestroyImmediate(t.gameObject);
+            EngineHost.Reset();
+            GameController.Instance.SetGameState(GameState.MENU);
+            PlayerPrefs.DeleteAll();
+        }
+
+        public static void Run(float seconds, float frame = 1f / 60f)
+        {
+            for (int i = Mathf.RoundToInt(seconds / frame); i > 0; i--) EngineHost.Step(frame);
+        }
+
+        /// <summary>An inactive object, so components can be filled before Awake.</summary>
+        public static GameObject Inactive(string name, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null) go.transform.SetParent(parent);
+            return go;
+        }
+
+        /// <summary>Sets a field by name, private ones of base classes too.</summary>
+        public static T Set<T>(this T target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return target; }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+    }
+}

@@ -84,6 +84,7 @@ namespace UnityEngine
             foreach (Type req in RequiredTypes(type))
                 if (GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(type, true);
+            Serial.FillDefaults(c, 0);
             Attach(c);
             return c;
         }
@@ -240,6 +241,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Serial.New(type);
+            Serial.FillDefaults(so, 0);
             EngineHost.Call(so, "Awake");
             EngineHost.Call(so, "OnEnable");
             return so;

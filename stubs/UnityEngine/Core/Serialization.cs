@@ -109,7 +109,7 @@ namespace UnityEngine
                 object v = f.GetValue(o);
                 if (v == null && t == typeof(string)) f.SetValue(o, "");
                 else if (v == null && t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
-                else if (v == null && (IsList(t) || (!t.IsValueType && IsSerializable(t) && !IsEngine(t)))) f.SetValue(o, v = New(t));
+                else if (v == null && (IsList(t) || typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(t) || (!t.IsValueType && IsSerializable(t) && !IsEngine(t)))) f.SetValue(o, v = New(t));
                 if (v != null && !t.IsValueType && !IsList(t) && !IsEngine(t) && t != typeof(string) && !t.IsArray) FillDefaults(v, depth + 1);
             }
         }

@@ -53,37 +53,27 @@ namespace Example
 			switch (a[0])
 			{
 				case "click":
-					Click(F(a[1]), F(a[2]));
+					Commands.Click(F(a[1]), F(a[2]));
 					break;
 				case "tap":
-					Click(Screen.width / 2f, Screen.height / 2f);
+					Commands.Tap();
 					break;
 				case "drag":
-					float x = F(a[1]), y1 = F(a[2]), y2 = F(a[3]);
-					EngineHost.SetMousePosition(new Vector3(x, y1, 0f));
-					EngineHost.PressMouse(0);
-					Frame();
-					for (int i = 1; i <= 10; i++)
-					{
-						EngineHost.SetMousePosition(new Vector3(x, Mathf.Lerp(y1, y2, i / 10f), 0f));
-						Frame();
-					}
-					EngineHost.ReleaseMouse(0);
-					Frame();
+					Commands.Drag(F(a[1]), F(a[2]), F(a[3]));
 					break;
 				case "key":
 					EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
-					Frame();
+					Commands.Frame();
 					break;
 				case "button":
-					Button b = FindButton(a[1]);
+					Button b = Commands.FindButton(a[1]);
 					if (b == null)
 						Console.WriteLine("no active button " + a[1]);
 					else if (!b.interactable)
 						Console.WriteLine("button " + a[1] + " is not interactable");
 					else
 						b.onClick.Invoke();
-					Frame();
+					Commands.Frame();
 					break;
 				case "auto":
 					LevelBase level = UnityEngine.Object.FindObjectOfType<LevelBase>();
@@ -93,8 +83,7 @@ namespace Example
 						level.AutoPlay = true;
 					break;
 				case "wait":
-					for (int n = Mathf.RoundToInt(F(a[1]) * 60f); n > 0; n--)
-						Frame();
+					Commands.Wait(F(a[1]));
 					break;
 				case "state":
 					break;
@@ -102,28 +91,6 @@ namespace Example
 					Console.WriteLine("commands: click X Y | drag X Y1 Y2 | tap | key K | button NAME | auto | wait SECONDS | state | quit");
 					break;
 			}
-		}
-
-		static void Click(float x, float y)
-		{
-			EngineHost.SetMousePosition(new Vector3(x, y, 0f));
-			EngineHost.PressMouse(0);
-			Frame();
-			EngineHost.ReleaseMouse(0);
-			Frame();
-		}
-
-		static void Frame()
-		{
-			EngineHost.Step(Game.FrameTime);
-		}
-
-		static Button FindButton(string name)
-		{
-			foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
-				if (b.name == name && b.gameObject.activeInHierarchy)
-					return b;
-			return null;
 		}
 
 		static float F(string s)

@@ -37,11 +37,10 @@ namespace Tests
         }
 
         /// <summary>An inactive object, so components can be filled before Awake.</summary>
-        public static GameObject Inactive(string name, Transform parent = null)
+        public static GameObject Inactive(string name)
         {
             var go = new GameObject(name);
             go.SetActive(false);
-            if (parent != null) go.transform.SetParent(parent);
             return go;
         }
 

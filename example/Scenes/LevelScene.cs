@@ -184,6 +184,7 @@ namespace Example
 						parts[i + 1].PathStartTime, parts[i + 1].PathEndTime, false, road);
 					alt.nextPath = parts[i + 2];
 					alt.TapIndex = tapIndex;
+					Set(alt, "_pathWrongTapBehaviour", PathWrongTapBehaviour.CloseIndicatorsOnly);
 					p.ommitedPath = alt;
 					Set(p, "_pathWrongTapBehaviour", PathWrongTapBehaviour.JumpToOmmitedPath);
 					alt.RefreshBodyState();

@@ -49,12 +49,8 @@ namespace Tests
         /// <summary>Sets a field by name, private ones of base classes too.</summary>
         public static T Set<T>(this T target, string field, object value)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return target; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
+            Example.Kit.Set(target, field, value);
+            return target;
         }
     }
 }

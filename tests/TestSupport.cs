@@ -19,15 +19,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// Active objects are destroyed first so their OnDisable/OnDestroy run; then no objects, scenes,
-        /// tweens or saved data, and new plain singletons (a level destroyed without LevelExited leaves
-        /// its handlers on them), the game in MENU.
+        /// No objects, scenes, tweens or saved data, and new plain singletons (a level destroyed without
+        /// LevelExited leaves its handlers on them), the game in MENU.
         /// </summary>
         public static void CleanWorld()
         {
-            foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-                if (t != null && t.parent == null) UnityEngine.Object.DestroyImmediate(t.gameObject);
-            EngineHost.Reset();
+            Example.Game.Clear();
             foreach (Type singleton in new[] { typeof(GameController), typeof(Levels.Utils.ScoreCounter) })
                 singleton.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             PlayerPrefs.DeleteAll();

@@ -17,15 +17,21 @@ namespace Example
 			EngineHost.RegisterScene("Day3", () => LevelScene.Build(LevelScene.Day3));
 		}
 
-		/// <summary>A fresh engine with the scenes registered, the menu loaded and one frame run;
-		/// beforeLoad runs just before the menu loads (e.g. to listen for scene loads). Objects of an
-		/// earlier start are destroyed first, so they leave the game's singletons.</summary>
-		public static void Start(Action beforeLoad = null)
+		/// <summary>Objects of an earlier start are destroyed, so they leave the game's singletons,
+		/// then the engine is reset.</summary>
+		public static void Clear()
 		{
 			foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 				if (t != null && t.parent == null)
 					UnityEngine.Object.DestroyImmediate(t.gameObject);
 			EngineHost.Reset();
+		}
+
+		/// <summary>A fresh engine with the scenes registered, the menu loaded and one frame run;
+		/// beforeLoad runs just before the menu loads (e.g. to listen for scene loads).</summary>
+		public static void Start(Action beforeLoad = null)
+		{
+			Clear();
 			RegisterScenes();
 			beforeLoad?.Invoke();
 			SceneManager.LoadScene("Menu");

@@ -10,9 +10,9 @@ namespace DG.Tweening
 
     /// <summary>Unset plays as the default, OutQuad.</summary>
     public enum Ease { Unset, Linear, OutSine, OutQuad, InBack, OutBack, OutBounce }
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum UpdateType { Normal, Late, Fixed }
+    public enum LoopType { Restart, Yoyo }
+    public enum RotateMode { Fast }
+    public enum UpdateType { Normal }
 
     /// <summary>
     /// Plays on creation; takes its start value when it starts (after the delay); loops (-1 = forever),
@@ -47,15 +47,7 @@ namespace DG.Tweening
             playing = false;
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (!active) return;
-            active = false;
-            if (!complete) return;
-            if (!started) { started = true; Startup(); }
-            ApplyAt(loops < 0 ? completedLoops : loops - 1, 1f);
-            onComplete?.Invoke();
-        }
+        public void Kill() { active = false; }
 
         internal void Update(float dt)
         {
@@ -89,7 +81,7 @@ namespace DG.Tweening
         {
             if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1f - t;
             float e = Evaluate(ease, t);
-            Apply(loopType == LoopType.Incremental ? loop + e : e);
+            Apply(e);
         }
 
         static float Evaluate(Ease ease, float t)
@@ -197,34 +189,21 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
             new TweenerCore<Vector3>(target, () => target.localScale, v => target.localScale = v, endValue, duration, Vector3.LerpUnclamped);
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration) =>
-            target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
             new TweenerCore<Vector3>(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, Vector3.LerpUnclamped);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            Rotate(target, () => target.rotation, q => target.rotation = q, endValue, duration, mode);
+            Rotate(target, () => target.rotation, q => target.rotation = q, endValue, duration);
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            Rotate(target, () => target.localRotation, q => target.localRotation = q, endValue, duration, mode);
+            Rotate(target, () => target.localRotation, q => target.localRotation = q, endValue, duration);
 
-        /// <summary>
-        /// Fast: Euler angles toward endValue by the shortest way on each axis; FastBeyond360: straight from the
-        /// start angles to endValue; the AxisAdd modes add endValue to the start rotation in world or local axes.
-        /// </summary>
-        static Tweener Rotate(Transform target, Func<Quaternion> get, Action<Quaternion> set, Vector3 endValue, float duration, RotateMode mode)
+        /// <summary>Fast: Euler angles toward endValue by the shortest way on each axis.</summary>
+        static Tweener Rotate(Transform target, Func<Quaternion> get, Action<Quaternion> set, Vector3 endValue, float duration)
         {
-            if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
-            {
-                Quaternion start = Quaternion.identity;
-                return new TweenerCore<float>(target, () => { start = get(); return 0f; },
-                    p => set(mode == RotateMode.LocalAxisAdd ? start * Quaternion.Euler(endValue * p) : Quaternion.Euler(endValue * p) * start),
-                    1f, duration, Mathf.LerpUnclamped);
-            }
             Func<Vector3, Vector3, Vector3> shortest = (s, e) => s + new Vector3(Delta(s.x, e.x), Delta(s.y, e.y), Delta(s.z, e.z));
             return new TweenerCore<Vector3>(target, () => get().eulerAngles, v => set(Quaternion.Euler(v)), endValue, duration,
-                Vector3.LerpUnclamped, mode == RotateMode.Fast ? shortest : null);
+                Vector3.LerpUnclamped, shortest);
         }
 
         static float Delta(float from, float to)

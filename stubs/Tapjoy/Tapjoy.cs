@@ -15,14 +15,12 @@ namespace TapjoyUnity.Internal.UnityCompat
 {
     public class SceneCompat
     {
-        public readonly object scene;
-        public readonly bool valid;
         public readonly int buildIndex;
-        public readonly string name, path;
+        public readonly string name;
 
         public SceneCompat(object scene, bool valid, int buildIndex, string name, string path)
         {
-            this.scene = scene; this.valid = valid; this.buildIndex = buildIndex; this.name = name; this.path = path;
+            this.buildIndex = buildIndex; this.name = name;
         }
     }
 

@@ -21,21 +21,6 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            m_Name = source.name;
-            floats = new Dictionary<string, float>(source.floats);
-            colors = new Dictionary<string, Color>(source.colors);
-            textures = new Dictionary<string, Texture>(source.textures);
-        }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetColor(string name, Color value) { colors[name] = value; }
@@ -68,14 +53,7 @@ namespace UnityEngine
         public void Apply() { }
     }
 
-    public sealed class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
+    public sealed class RenderTexture : Texture { }
 
     public sealed class Cubemap : Texture { }
 
@@ -90,35 +68,12 @@ namespace UnityEngine
     public sealed class Light : Behaviour
     {
         public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
-        Material shared;
-        bool instanced;
-
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set { shared = value; instanced = false; }
-        }
-
-        // As in Unity, the first read makes a copy that belongs to this renderer.
-        public Material material
-        {
-            get
-            {
-                if (!instanced && shared != null)
-                {
-                    shared = new Material(shared);
-                    instanced = true;
-                }
-                return shared;
-            }
-            set { sharedMaterial = value; }
-        }
+        public Material sharedMaterial { get; set; }
     }
 
     public class MeshRenderer : Renderer { }

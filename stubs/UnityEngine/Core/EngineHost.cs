@@ -35,7 +35,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
             foreach (Component c in components.ToArray())
@@ -66,13 +65,11 @@ namespace UnityEngine
         public static void PressMouse(int button)
         {
             Input.mouseDown[button] = true;
-            Input.mouseHeld[button] = true;
         }
 
         public static void ReleaseMouse(int button)
         {
             Input.mouseUp[button] = true;
-            Input.mouseHeld[button] = false;
         }
 
         public static void PressKey(KeyCode key) { Input.keysDown.Add(key); }
@@ -104,12 +101,11 @@ namespace UnityEngine
             invokes.Clear();
             overlaps.Clear();
             SceneManager.Reset();
-            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0f;
+            Time.deltaTime = Time.unscaledDeltaTime = Time.time = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
             Array.Clear(Input.mouseDown, 0, Input.mouseDown.Length);
             Array.Clear(Input.mouseUp, 0, Input.mouseUp.Length);
-            Array.Clear(Input.mouseHeld, 0, Input.mouseHeld.Length);
             Input.keysDown.Clear();
             Input.mousePosition = Vector3.zero;
             Input.acceleration = Vector3.zero;
@@ -348,7 +344,7 @@ namespace UnityEngine
             var mins = new List<Vector3>();
             var maxs = new List<Vector3>();
             foreach (Component c in components)
-                if (c is BoxCollider b && !b.m_Destroyed && b.enabled && b.gameObject.activeInHierarchy)
+                if (c is BoxCollider b && !b.m_Destroyed && b.gameObject.activeInHierarchy)
                 {
                     Vector3 min, max;
                     b.WorldBounds(out min, out max);

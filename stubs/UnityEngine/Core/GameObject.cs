@@ -20,11 +20,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true) { }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool withTransform)
         {
             m_Name = name;
@@ -32,7 +27,6 @@ namespace UnityEngine
             if (withTransform) Attach(new Transform());
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
 
         public bool activeInHierarchy
@@ -47,8 +41,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             if (was != activeInHierarchy) EngineHost.ActiveChanged(this, !was);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         internal void Attach(Component c)
         {
@@ -95,8 +87,6 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in a.GetType().GetFields())
                     if (f.FieldType == typeof(Type) && f.GetValue(a) is Type t) yield return t;
-                foreach (PropertyInfo p in a.GetType().GetProperties())
-                    if (p.PropertyType == typeof(Type) && p.GetValue(a) is Type t) yield return t;
             }
         }
 
@@ -159,9 +149,7 @@ namespace UnityEngine
             set { gameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) { return gameObject.tag == tag; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
@@ -211,17 +199,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in EngineHost.coroutines)
                 if (co.owner == this && co.methodName == methodName) co.done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in EngineHost.coroutines)
-                if (co.owner == this && co.stack.Count > 0 && co.stack.ToArray()[co.stack.Count - 1] == routine) co.done = true;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
         }
 
         public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }

@@ -88,10 +88,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent); }
 
-        public static Object Instantiate(Object original) { return Clone(original, null); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
-
         // Clones a whole GameObject hierarchy with its components' serialized fields; references to objects
         // inside the cloned hierarchy point to their clones. Other objects (assets) are copied field by field.
         static Object Clone(Object original, Transform parent)

@@ -40,35 +40,26 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
         // Nearest hit among active, enabled box colliders whose layer is in the mask (triggers included).
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
             float best = maxDistance;
             bool hit = false;
             foreach (Component c in EngineHost.components)
             {
-                if (!(c is BoxCollider b) || b.m_Destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
+                if (!(c is BoxCollider b) || b.m_Destroyed || !b.gameObject.activeInHierarchy) continue;
                 if ((layerMask & (1 << b.gameObject.layer)) == 0) continue;
                 float d;
                 if (b.Intersect(ray, out d) && d <= best)
                 {
                     best = d;
                     hit = true;
-                    hitInfo = new RaycastHit { collider = b, point = ray.GetPoint(d), distance = d };
+                    hitInfo = new RaycastHit { collider = b, point = ray.GetPoint(d) };
                 }
             }
             return hit;
@@ -77,7 +68,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
     }
 

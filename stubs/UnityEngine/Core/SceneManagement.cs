@@ -24,7 +24,6 @@ namespace UnityEngine.SceneManagement
         static Scene active;
         static int nextHandle;
         static string pendingName;
-        static LoadSceneMode pendingMode;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
@@ -36,16 +35,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneAt(int index) { return loaded[index]; }
 
-        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= builds.Count)
-                Debug.LogError("Cannot load scene: Invalid scene index " + sceneBuildIndex);
-            else LoadScene(builds[sceneBuildIndex].Key, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName)
         {
             if (builds.FindIndex(b => b.Key == sceneName) < 0)
             {
@@ -53,7 +43,6 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             pendingName = sceneName;
-            pendingMode = mode;
         }
 
         // End of frame: the old scene's objects go (except DontDestroyOnLoad ones), then the new one is built.
@@ -61,27 +50,20 @@ namespace UnityEngine.SceneManagement
         {
             if (pendingName == null) return;
             string sceneName = pendingName;
-            LoadSceneMode mode = pendingMode;
             pendingName = null;
             Scene old = active;
-            if (mode == LoadSceneMode.Single)
-            {
-                foreach (GameObject go in EngineHost.gameObjects.ToArray())
-                    if (!go.m_Destroyed && go.transform.parentT == null && !go.dontDestroy) EngineHost.DestroyGameObject(go);
-                Scene[] unloaded = loaded.ToArray();
-                loaded.Clear();
-                foreach (Scene s in unloaded) if (sceneUnloaded != null) sceneUnloaded(s);
-            }
+            foreach (GameObject go in EngineHost.gameObjects.ToArray())
+                if (!go.m_Destroyed && go.transform.parentT == null && !go.dontDestroy) EngineHost.DestroyGameObject(go);
+            Scene[] unloaded = loaded.ToArray();
+            loaded.Clear();
+            foreach (Scene s in unloaded) if (sceneUnloaded != null) sceneUnloaded(s);
             int index = builds.FindIndex(b => b.Key == sceneName);
             var scene = new Scene { handle = ++nextHandle, m_Name = sceneName, m_Index = index };
             loaded.Add(scene);
-            if (mode == LoadSceneMode.Single)
-            {
-                active = scene;
-                if (activeSceneChanged != null) activeSceneChanged(old, scene);
-            }
+            active = scene;
+            if (activeSceneChanged != null) activeSceneChanged(old, scene);
             builds[index].Value();
-            if (sceneLoaded != null) sceneLoaded(scene, mode);
+            if (sceneLoaded != null) sceneLoaded(scene, LoadSceneMode.Single);
         }
 
         internal static void Reset()

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         protected readonly string className;
 
@@ -12,11 +12,7 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) => Print("Call", methodName, args);
         public T Call<T>(string methodName, params object[] args) => Result<T>(Print("Call", methodName, args));
-        public void CallStatic(string methodName, params object[] args) => Print("CallStatic", methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => Result<T>(Print("CallStatic", methodName, args));
-        public T Get<T>(string fieldName) => Result<T>(Print("Get", fieldName, null));
         public T GetStatic<T>(string fieldName) => Result<T>(Print("GetStatic", fieldName, null));
-        public void Dispose() { }
 
         string Print(string kind, string member, object[] args)
         {
@@ -37,8 +33,6 @@ namespace UnityEngine
 
     public class AndroidJavaProxy
     {
-        public readonly AndroidJavaClass javaInterface;
-
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
+        public AndroidJavaProxy(string javaInterface) { new AndroidJavaClass(javaInterface); }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
@@ -19,7 +18,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static bool[] mouseDown = new bool[3], mouseUp = new bool[3], mouseHeld = new bool[3];
+        internal static bool[] mouseDown = new bool[3], mouseUp = new bool[3];
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
@@ -27,9 +26,7 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => mouseDown[button];
         public static bool GetMouseButtonUp(int button) => mouseUp[button];
-        public static bool GetMouseButton(int button) => mouseHeld[button];
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
     }
 
     public static class Screen
@@ -41,8 +38,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         /// <summary>Env GAME_DATA_PATH if set, else PersistentData beside the program; created on first use.</summary>
@@ -63,7 +58,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.Out.WriteLine(message ?? "Null");
         public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + (message ?? "Null"));
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + (message ?? "Null"));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     /// <summary>Kept in PlayerPrefs.json under Application.persistentDataPath, written at every change.</summary>
@@ -111,7 +105,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static bool HasKey(string key) => Data.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
-        public static void DeleteKey(string key) { Remove(key); Write(); }
         public static void DeleteAll() { store = new Store(); storeFile = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); Write(); }
         public static void Save() { _ = Data; Write(); }
     }

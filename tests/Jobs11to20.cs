@@ -332,6 +332,8 @@ namespace Tests
             billboard.RestoreElement();
             Assert.Equal(0, billboard.gameObject.layer);
 
+            backdrop.ShowSide(1); // a restart from side 1 shows side 0 alone
+            Run(0.6f);
             Press("Restart");
             Assert.True(coin.gameObject.activeSelf && box.Enabled && side0.layer == 8 && side1.layer == 9);
         }
@@ -447,6 +449,9 @@ namespace Tests
             Transform cam = Find<CameraAccelerometr>().transform;
             Run(3f);
             Near(new Vector3(30f, 2.5f, 2.5f), cam.localEulerAngles, 0.1f);
+            EngineHost.SetAcceleration(new Vector3(0.5f, -0.5f, 0f)); // settles at -2.5 the short way
+            Run(3f);
+            Near(new Vector3(30f, 2.5f, 357.5f), cam.localEulerAngles, 0.1f);
 
             var movers = new List<Component>();
             foreach (string family in new[] { "Rocks", "Trees", "Vegetation" })

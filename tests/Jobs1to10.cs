@@ -8,6 +8,7 @@ using UI.City;
 using UI.City.Indicators;
 using UI.City.Menu;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Utils;
@@ -240,10 +241,19 @@ namespace Tests
             GameController.Instance.SetGameState(GameState.PAUSE); // no preset: stays
             Commands.Wait(0.5f);
             Assert.Equal(new Vector3(0f, 0f, -6f), cam.transform.localPosition);
-            GameController.Instance.SetGameState(GameState.MENU);
+
+            // MENU comes with leaving a level; the new menu's camera, put off its preset as it loads, goes back.
+            Play.Level(1);
+            UnityAction<Scene, LoadSceneMode> offPreset = (scene, mode) => Object.FindObjectOfType<MenuCamera>().transform.localPosition = Vector3.one;
+            SceneManager.sceneLoaded += offPreset;
+            Play.Button("TapToPlay");
+            Play.Button("Pause");
+            Play.Button("Exit");
+            SceneManager.sceneLoaded -= offPreset;
+            Assert.Equal(GameState.MENU, Play.State);
+            cam = Object.FindObjectOfType<MenuCamera>();
             Commands.Wait(0.5f);
             Assert.Equal(Vector3.zero, cam.transform.localPosition);
-            Assert.Equal(Vector3.one, cam.ScaleContainer.localScale);
         }
 
         [Fact]

@@ -60,6 +60,7 @@ namespace Levels.Helpers
                 {
                     SideChangeAnimation.GoToStart();
                     rotState = false;
+                    currentSide = index;
                     HideOtherSides();
                     sides[index].localRotation = Quaternion.identity;
 

@@ -29,8 +29,8 @@ namespace Utils.Camera
             // rotation at Awake.
             tmpVec.y = acc.x * rotXPower;
             tmpVec.z = acc.y * rotZPower;
-            // Euler angles are lerped directly, so crossing 0 and 360 can take the long way round.
-            transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, initRot + tmpVec, Time.deltaTime * Speed);
+            // Rotations are slerped, so the camera turns the short way round across 0 and 360.
+            transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(initRot + tmpVec), Time.deltaTime * Speed);
 
         }
     }

@@ -25,7 +25,7 @@ namespace Tests
         public void TapWithinTheWindowScoresAndTurns(float offset, int points)
         {
             LevelBase level = Play.Level(1);
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Play.TapAt(3f + offset);
             Play.To(4f);
             Assert.Equal(points, ScoreCounter.instance.Score);
@@ -47,7 +47,7 @@ namespace Tests
             PathPart started = null;
             foreach (PathPart p in new[] { part.wrongPath, part.ommitedPath, part.nextPath }.Where(p => p != null))
                 p.OnStarted.AddListener(() => started = started ?? p);
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Play.TapAt(2f);
             Play.To(2.6f);
             Assert.NotNull(Play.Indicator(1));
@@ -72,7 +72,7 @@ namespace Tests
             PathPart part = PartEndingAt(level, 3.2f);
             if (!omittedPath)
                 part.ommitedPath = null;
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Play.TapAt(2f);
             Play.To(3.35f); // the right turn due at 3.2 is late
             Assert.Equal(1, ScoreCounter.instance.Score);
@@ -80,7 +80,7 @@ namespace Tests
             if (omittedPath)
             {
                 Play.To(4.4f); // straight on to the jump
-                Play.Near(part.ommitedPath.EndPosition, level.Hero.transform.position, 0.5f);
+                TestSupport.Near(part.ommitedPath.EndPosition, level.Hero.transform.position, 0.5f);
                 Play.TapAt(4.4f);
                 Assert.Equal(3, ScoreCounter.instance.Score);
                 Assert.Equal(GameState.GAMEPLAY, Play.State);
@@ -90,7 +90,7 @@ namespace Tests
                 Assert.Equal(GameState.PRE_GAME_OVER, Play.State);
                 Vector3 lost = level.Hero.transform.position;
                 Commands.Wait(0.5f);
-                Play.Near(lost + part.outOfWayVector * 0.5f, level.Hero.transform.position);
+                TestSupport.Near(lost + part.outOfWayVector * 0.5f, level.Hero.transform.position);
                 Assert.True(Play.Until(() => Play.State == GameState.GAME_OVER, 2f));
             }
         }
@@ -99,14 +99,14 @@ namespace Tests
         public void AutoPlayCompletesTheLastDayWithFullScoreThenNextLevelGoesHome()
         {
             LevelBase level = Play.Level(3);
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             level.AutoPlay = true;
             Assert.True(Play.Until(() => Play.State == GameState.LEVEL_COMPLETED));
             Assert.Equal(12, ScoreCounter.instance.Score);
             Assert.Equal(1f, Play.Day(3).Progress);
             Assert.Equal(3, Play.Day(3).StarsCollected);
             Commands.Frame(); // the panel's Start
-            Play.Button("NextLevel");
+            TestSupport.Press("NextLevel");
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         }
     }

@@ -49,16 +49,10 @@ namespace Tests
             return level;
         }
 
-        static void Press(string button)
-        {
-            Commands.FindButton(button).onClick.Invoke();
-            Commands.Frame();
-        }
-
         static void Play() // TapToPlay and the intro: gameplay time starts
         {
             Press("TapToPlay");
-            Run(LevelScene.IntroDuration);
+            Commands.Wait(LevelScene.IntroDuration);
         }
 
         static float Clock => TimeController.instance.GamePlayTime;
@@ -92,12 +86,6 @@ namespace Tests
         static Dictionary<int, AndroidMediaPlayer> Players =>
             (Dictionary<int, AndroidMediaPlayer>)typeof(ANAMusic).GetField("players", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
-            Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + ", got " + actual);
-
-        static void Near(Color expected, Color actual) =>
-            Near(new Vector3(expected.r, expected.g, expected.b), new Vector3(actual.r, actual.g, actual.b));
-
         [Fact]
         public void Job11_LostHeroFadesZoomsToGameOver_QForcesIt_RestartResets()
         {
@@ -107,10 +95,10 @@ namespace Tests
             string log = Log(() => Until(3.2f)); // the tap due at 3 s is missed
             Assert.True(State == GameState.PRE_GAME_OVER && !level.Hero.IsLive);
             Assert.Contains("currentActivity Call GameOver()", log);
-            Run(0.5f);
+            Commands.Wait(0.5f);
             Assert.InRange(Music.volume, 0.5f, 0.9f);
             Assert.InRange(zoom.localScale.x, 0.3f, 0.95f);
-            Run(1.6f);
+            Commands.Wait(1.6f);
             Assert.True(State == GameState.GAME_OVER && Music.volume == 0f && !TimeController.instance.IsPlaying);
 
             Press("Restart");
@@ -135,10 +123,10 @@ namespace Tests
             Assert.True(State == GameState.PAUSE && log.Contains("currentActivity Call Pause()"));
             float t = Clock;
             double director = level.levelDirector.Time;
-            Run(1f);
+            Commands.Wait(1f);
             Assert.True(Clock == t && level.levelDirector.Time == director && !Music.isPlaying && !turbo.activeSelf);
 
-            log = Log(() => { Press("Resume"); Run(0.5f); });
+            log = Log(() => { Press("Resume"); Commands.Wait(0.5f); });
             Assert.True(State == GameState.GAMEPLAY && log.Contains("currentActivity Call Resume()"));
             Assert.InRange(Clock, t + 0.45f, t + 0.6f);
             Assert.InRange(level.levelDirector.Time, director + 0.45, director + 0.6);
@@ -320,7 +308,7 @@ namespace Tests
             Assert.Equal(180f, pivot.localEulerAngles.y, 1);
             Assert.True(side0.layer == 9 && side1.layer == 8);
             backdrop.ShowSide(0); // the next change rewinds
-            Run(0.6f);
+            Commands.Wait(0.6f);
             Assert.Equal(0f, pivot.localEulerAngles.y, 1);
             Assert.True(side0.layer == 8 && side1.layer == 9);
 
@@ -333,7 +321,7 @@ namespace Tests
             Assert.Equal(0, billboard.gameObject.layer);
 
             backdrop.ShowSide(1); // a restart from side 1 shows side 0 alone
-            Run(0.6f);
+            Commands.Wait(0.6f);
             Press("Restart");
             Assert.True(coin.gameObject.activeSelf && box.Enabled && side0.layer == 8 && side1.layer == 9);
         }
@@ -349,20 +337,20 @@ namespace Tests
             tween.endPos = new Vector3(0f, 2f, 0f);
             tween.ease = Ease.Linear;
             go.SetActive(true);
-            Run(0.5f);
+            Commands.Wait(0.5f);
             Assert.Equal(new Vector3(1f, 0f, 0f), go.transform.localPosition);
             tween.PlayTween();
-            Run(0.5f);
+            Commands.Wait(0.5f);
             Near(new Vector3(1f, 1f, 0f), go.transform.localPosition, 0.05f);
             tween.StopTween();
             Vector3 held = go.transform.localPosition;
-            Run(0.5f);
+            Commands.Wait(0.5f);
             Assert.Equal(held, go.transform.localPosition);
             tween.PlayTween();
-            Run(0.6f);
+            Commands.Wait(0.6f);
             Near(new Vector3(1f, 2f, 0f), go.transform.localPosition);
             tween.ResetTween();
-            Run(0.2f);
+            Commands.Wait(0.2f);
             Assert.Equal(new Vector3(1f, 0f, 0f), go.transform.localPosition);
 
             Transform root = new GameObject("Pool").transform;
@@ -390,18 +378,18 @@ namespace Tests
             go.SetActive(true);
             int faded = 0;
             audio.Play(1f, 0f, () => faded++);
-            Run(0.5f);
+            Commands.Wait(0.5f);
             Assert.InRange(source.volume, 0.4f, 0.6f);
-            Run(1f);
+            Commands.Wait(1f);
             Assert.True(source.volume == 0f && faded == 1);
             audio.Play();
             audio.Stop(0.5f, 0f, () => faded++);
-            Run(0.6f);
+            Commands.Wait(0.6f);
             Assert.True(!source.isPlaying && faded == 2);
             audio.PlayLooped(1f, 1.5f, 1); // back to 1 s once, then on past 1.5 s
-            Run(0.7f);
+            Commands.Wait(0.7f);
             Assert.InRange(source.time, 1.1f, 1.3f);
-            Run(0.6f);
+            Commands.Wait(0.6f);
             Assert.True(source.time > 1.5f);
 
             var v = new AnimatedVector3 { endValue = new Vector3(2f, 0f, 0f), ease = EasingFunction.Ease.Linear };
@@ -447,10 +435,10 @@ namespace Tests
             SceneManager.LoadScene("Day1");
             Commands.Frame();
             Transform cam = Find<CameraAccelerometr>().transform;
-            Run(3f);
+            Commands.Wait(3f);
             Near(new Vector3(30f, 2.5f, 2.5f), cam.localEulerAngles, 0.1f);
             EngineHost.SetAcceleration(new Vector3(0.5f, -0.5f, 0f)); // settles at -2.5 the short way
-            Run(3f);
+            Commands.Wait(3f);
             Near(new Vector3(30f, 2.5f, 357.5f), cam.localEulerAngles, 0.1f);
 
             var movers = new List<Component>();
@@ -490,7 +478,7 @@ namespace Tests
             Assert.True(keeper != null && UnityDependency.activeScene.name == "Day1" && UnityDependency.lastUnloadedScene.name == "Menu");
             Assert.True(UnityDependency.GetActiveScene().buildIndex == 1 && UnityDependency.sceneCount() == 1 && UnityDependency.GetSceneAt(0).name == "Day1");
             SceneManager.LoadScene("Menu");
-            Run(2f / 60f); // the menu's own copy destroys itself
+            Commands.Wait(2f / 60f); // the menu's own copy destroys itself
             Assert.True(Object.FindObjectsOfType<Will_GameManager>().Length == 1 && Will_GameManager.Instance == keeper);
 
             AndroidMediaPlayer music = Players[1] = new AndroidMediaPlayer(new AndroidJavaObject("Music"), 1, false);

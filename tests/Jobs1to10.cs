@@ -35,11 +35,6 @@ namespace Tests
             Commands.Frame(); // the menu's Start
         }
 
-        public static void Near(Vector3 expected, Vector3 actual, float within = 0.01f)
-        {
-            Assert.True(Vector3.Distance(expected, actual) <= within, expected + " expected, was " + actual);
-        }
-
         public static void Marker(int day) { Commands.Click(Markers[day - 1].x, Markers[day - 1].y); }
 
         /// <summary>The day opened from the map (the days before it played), waiting in TAP_TO_PLAY.</summary>
@@ -52,14 +47,6 @@ namespace Tests
             return Object.FindObjectOfType<LevelBase>();
         }
 
-        public static void Button(string name)
-        {
-            Button b = Commands.FindButton(name);
-            Assert.True(b != null && b.interactable, name);
-            b.onClick.Invoke();
-            Commands.Frame();
-        }
-
         public static GameState State { get { return GameController.Instance.CurrentGameState; } }
 
         public static float Clock { get { return TimeController.instance.GamePlayTime; } }
@@ -67,7 +54,7 @@ namespace Tests
         /// <summary>Frames until the condition holds (false after that many seconds).</summary>
         public static bool Until(Func<bool> done, float seconds = 20f)
         {
-            for (int n = Mathf.RoundToInt(seconds * 60f); !done(); n--)
+            for (int n = Mathf.RoundToInt(seconds / Game.FrameTime); !done(); n--)
             {
                 if (n == 0) return false;
                 Commands.Frame();
@@ -169,7 +156,7 @@ namespace Tests
             Assert.True(day2.isHighlighted && !day3.isHighlighted);
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             if (viaHint)
-                Play.Button("Hint");
+                TestSupport.Press("Hint");
             else
                 Play.Marker(2);
             Assert.Equal("Day2", SceneManager.GetActiveScene().name);
@@ -192,12 +179,12 @@ namespace Tests
             Transform list = Object.FindObjectOfType<LevelButtonsView>().transform;
             Assert.Equal(0f, list.localPosition.x);
             Assert.False(Commands.FindButton("Prev").interactable);
-            Play.Button("Next");
-            Play.Button("Next");
+            TestSupport.Press("Next");
+            TestSupport.Press("Next");
             Commands.Wait(0.5f);
             Assert.Equal(-2400f, list.localPosition.x, 2);
             Assert.False(Commands.FindButton("Next").interactable);
-            Play.Button("Prev");
+            TestSupport.Press("Prev");
             Commands.Wait(0.5f);
             Assert.Equal(-1200f, list.localPosition.x, 2);
 
@@ -212,9 +199,9 @@ namespace Tests
 
             Game.Start(); // the list opens on the page seen last
             Assert.Equal(-1200f, Object.FindObjectOfType<LevelButtonsView>().transform.localPosition.x);
-            Play.Button("Level3");
+            TestSupport.Press("Level3");
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-            Play.Button("Level2");
+            TestSupport.Press("Level2");
             Assert.Equal("Day2", SceneManager.GetActiveScene().name);
         }
 
@@ -223,8 +210,8 @@ namespace Tests
         {
             Play.Menu();
             CharacterAvatarChanger[] changers = Object.FindObjectsOfType<CharacterAvatarChanger>();
-            Play.Button("AvatarGirl");
-            Play.Button("AvatarRobot");
+            TestSupport.Press("AvatarGirl");
+            TestSupport.Press("AvatarRobot");
             Assert.Equal(CharacterAvatarType.Robot, UserCharacterAvatar.instance.AvatarType);
             Assert.Equal(new[] { CharacterAvatarType.Robot }, changers.Where(c => c.selected.enabled).Select(c => c.typeToChange));
         }
@@ -246,9 +233,9 @@ namespace Tests
             Play.Level(1);
             UnityAction<Scene, LoadSceneMode> offPreset = (scene, mode) => Object.FindObjectOfType<MenuCamera>().transform.localPosition = Vector3.one;
             SceneManager.sceneLoaded += offPreset;
-            Play.Button("TapToPlay");
-            Play.Button("Pause");
-            Play.Button("Exit");
+            TestSupport.Press("TapToPlay");
+            TestSupport.Press("Pause");
+            TestSupport.Press("Exit");
             SceneManager.sceneLoaded -= offPreset;
             Assert.Equal(GameState.MENU, Play.State);
             cam = Object.FindObjectOfType<MenuCamera>();
@@ -264,7 +251,7 @@ namespace Tests
             Assert.Equal(GameState.TAP_TO_PLAY, Play.State);
             Assert.Equal(new Vector3(0f, 0.5f, 0f), level.Hero.transform.position);
             Assert.True(intro.Phone.enabled && !intro.Boss.enabled);
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Assert.Null(Commands.FindButton("TapToPlay"));
             Assert.True(intro.Boss.enabled && !intro.Phone.enabled);
             Commands.Wait(1.45f);
@@ -280,16 +267,16 @@ namespace Tests
         public void Job07_TapsOnTimeTakeTheHeroAlongTheRoute()
         {
             LevelBase level = Play.Level(1);
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Play.TapAt(3f); // right
             Play.To(5f);
-            Play.Near(new Vector3(12f, 0.5f, 18f), level.Hero.transform.position, 0.1f);
+            TestSupport.Near(new Vector3(12f, 0.5f, 18f), level.Hero.transform.position, 0.1f);
             Play.TapAt(5f); // left
             Play.To(7f);
-            Play.Near(new Vector3(12f, 0.5f, 30f), level.Hero.transform.position, 0.1f);
+            TestSupport.Near(new Vector3(12f, 0.5f, 30f), level.Hero.transform.position, 0.1f);
             Play.TapAt(7f); // stop
             Play.To(8f);
-            Play.Near(new Vector3(12f, 0.5f, 30f), level.Hero.transform.position, 0.1f);
+            TestSupport.Near(new Vector3(12f, 0.5f, 30f), level.Hero.transform.position, 0.1f);
             Play.TapAt(8f); // go
             Play.To(11.9f);
             Assert.True(level.Hero.IsLive);
@@ -301,7 +288,7 @@ namespace Tests
         public void Job08_IndicatorsQueueShowProgressColourAndHide()
         {
             LevelBase level = Play.Level(1);
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Play.To(2.25f); // half way from queueing (1.5 s ahead) to the tap at 3
             TapIndicator right = Play.Indicator(0);
             TapIndicatorHint turn = right.GetComponentInChildren<TapIndicatorHint>();
@@ -334,7 +321,7 @@ namespace Tests
             Play.Level(1);
             Clock clock = Object.FindObjectOfType<Clock>();
             Assert.Equal(Quaternion.Euler(0f, 0f, -180f), clock.stars[0].transform.localRotation);
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Play.TapAt(3f);
             Assert.Equal(0.25f, clock.scoreBackground.fillAmount);
             Assert.Equal(Quaternion.Euler(0f, 0f, -90f), clock.clockIndicator.localRotation);
@@ -353,7 +340,7 @@ namespace Tests
         {
             Play.Level(1);
             Assert.Null(Commands.FindButton("NextLevel"));
-            Play.Button("TapToPlay");
+            TestSupport.Press("TapToPlay");
             Play.TapAt(3f);
             Play.TapAt(5f);
             Play.TapAt(7.075f); // good
@@ -369,7 +356,7 @@ namespace Tests
             Assert.True(Vector3.Distance(cam, Camera.main.transform.position) > 1f);
             Commands.Wait(0.2f);
             Assert.Equal(GameState.GAME_OVER, Play.State);
-            Play.Button("NextLevel");
+            TestSupport.Press("NextLevel");
             Assert.Equal("Day2", SceneManager.GetActiveScene().name);
         }
     }

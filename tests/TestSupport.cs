@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Example;
 using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -30,9 +33,23 @@ namespace Tests
             PlayerPrefs.DeleteAll();
         }
 
-        public static void Run(float seconds, float frame = 1f / 60f)
+        /// <summary>Clicks the active UI button of that name (it must be interactable), then one frame.</summary>
+        public static void Press(string name)
         {
-            for (int i = Mathf.RoundToInt(seconds / frame); i > 0; i--) EngineHost.Step(frame);
+            Button b = Commands.FindButton(name);
+            Assert.True(b != null && b.interactable, name);
+            b.onClick.Invoke();
+            Commands.Frame();
+        }
+
+        public static void Near(Vector3 expected, Vector3 actual, float within = 0.01f)
+        {
+            Assert.True(Vector3.Distance(expected, actual) < within, expected + " expected, was " + actual);
+        }
+
+        public static void Near(Color expected, Color actual)
+        {
+            Near(new Vector3(expected.r, expected.g, expected.b), new Vector3(actual.r, actual.g, actual.b));
         }
 
         /// <summary>An inactive object, so components can be filled before Awake.</summary>

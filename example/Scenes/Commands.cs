@@ -14,7 +14,7 @@ namespace Example
 		/// <summary>Frames for that many seconds.</summary>
 		public static void Wait(float seconds)
 		{
-			for (int n = Mathf.RoundToInt(seconds * 60f); n > 0; n--)
+			for (int n = Mathf.RoundToInt(seconds / Game.FrameTime); n > 0; n--)
 				Frame();
 		}
 

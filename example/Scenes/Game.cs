@@ -35,7 +35,7 @@ namespace Example
 			RegisterScenes();
 			beforeLoad?.Invoke();
 			SceneManager.LoadScene("Menu");
-			EngineHost.Step(FrameTime);
+			Commands.Frame();
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using Animations;
+using Example;
 using Levels;
 using UnityEngine;
 using Xunit;
@@ -38,7 +39,7 @@ namespace Tests.Rules
             Assert.False(timed.TriggerState);
             timed.UpdateTime(3f, false);
             Assert.True(timed.TriggerState);
-            TestSupport.Run(1.1f);
+            Commands.Wait(1.1f);
             Assert.Equal(90f, Y(a), 2);
             timed.UpdateTime(3.5f, false);
             Assert.Equal(90f, Y(a), 2);
@@ -47,9 +48,9 @@ namespace Tests.Rules
             Assert.False(timed.TriggerState);
             Assert.Equal(0f, Y(a), 2);
             timed.UpdateTime(0f, true);
-            TestSupport.Run(0.5f);
+            Commands.Wait(0.5f);
             timed.ResetAnimation();
-            TestSupport.Run(1f);
+            Commands.Wait(1f);
             Assert.Equal(0f, Y(a), 2);
             Assert.Equal(10f, b.localEulerAngles.z, 2);
         }
@@ -59,18 +60,18 @@ namespace Tests.Rules
         {
             controller.duration = 1f;
             controller.PlayAnimations(() => done++);
-            TestSupport.Run(0.5f);
+            Commands.Wait(0.5f);
             Assert.Equal(0, done);
-            TestSupport.Run(1f);
+            Commands.Wait(1f);
             Assert.Equal(1, done);
             Assert.Equal(70f, b.localEulerAngles.z, 2);
 
             int rewound = 0;
             controller.PlayAnimations(() => done++);
-            TestSupport.Run(0.5f);
+            Commands.Wait(0.5f);
             controller.RewindAnimations(() => rewound++);
             Assert.Equal(90f, Y(a), 2);
-            TestSupport.Run(2f);
+            Commands.Wait(2f);
             Assert.Equal(1, done);
             Assert.Equal(1, rewound);
             Assert.Equal(0f, Y(a), 2);

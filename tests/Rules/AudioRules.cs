@@ -1,4 +1,5 @@
 using Audio;
+using Example;
 using UnityEngine;
 using Xunit;
 
@@ -24,13 +25,13 @@ namespace Tests.Rules
         {
             audio.Play(1f);
             audio.Fade(1f, 0f, () => calls++);
-            TestSupport.Run(0.5f);
+            Commands.Wait(0.5f);
             Assert.Equal(0, calls);
             Assert.InRange(source.volume, 0.4f, 0.6f);
-            TestSupport.Run(1f);
+            Commands.Wait(1f);
             Assert.Equal(1, calls);
             Assert.Equal(0f, source.volume);
-            TestSupport.Run(1f);
+            Commands.Wait(1f);
             Assert.Equal(1, calls);
         }
 
@@ -39,7 +40,7 @@ namespace Tests.Rules
         {
             audio.Fade(0.5f, 0f, () => calls++);
             audio.Play(0.8f);
-            TestSupport.Run(1f);
+            Commands.Wait(1f);
             Assert.Equal(0, calls);
             Assert.Equal(0.8f, source.volume);
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Example;
 using Levels;
 using Levels.Utils;
 using UI.City.Menu;
@@ -87,7 +88,7 @@ namespace Tests.Rules
                 .Set("dayNumer", new GameObject().AddComponent<Text>()).Set("dayName", new GameObject().AddComponent<Text>());
             button.CheckIfLockLevel(prev);
             button.LoadLevel();
-            TestSupport.Run(1f / 60f);
+            Commands.Wait(1f / 60f);
             Assert.Equal(locked, lockIcon.activeSelf);
             Assert.Equal(locked ? new string[0] : new[] { "Day2" }, loads);
         }

@@ -50,11 +50,16 @@ namespace PelviNia.AndroidNativeAudio
     {
         private static readonly System.Collections.Generic.Dictionary<int, AndroidMediaPlayer> players = new System.Collections.Generic.Dictionary<int, AndroidMediaPlayer>();
 
-        public static void setVolume(int musicID, float volume)
+        private static void CallPlayer(int musicID, string methodName, params object[] args)
         {
             AndroidMediaPlayer player;
             if (players.TryGetValue(musicID, out player))
-                player.AndroidJavaObject.Call("setVolume", volume, volume);
+                player.AndroidJavaObject.Call(methodName, args);
+        }
+
+        public static void setVolume(int musicID, float volume)
+        {
+            CallPlayer(musicID, "setVolume", volume, volume);
         }
 
         /// <summary>
@@ -62,9 +67,7 @@ namespace PelviNia.AndroidNativeAudio
         /// </summary>
         public static void seekTo(int musicID, int position)
         {
-            AndroidMediaPlayer player;
-            if (players.TryGetValue(musicID, out player))
-                player.AndroidJavaObject.Call("seekTo", position);
+            CallPlayer(musicID, "seekTo", position);
         }
 
         /// <summary>
@@ -83,9 +86,7 @@ namespace PelviNia.AndroidNativeAudio
 
         public static void pause(int musicID)
         {
-            AndroidMediaPlayer player;
-            if (players.TryGetValue(musicID, out player))
-                player.AndroidJavaObject.Call("pause");
+            CallPlayer(musicID, "pause");
         }
 
         public static void release(int musicID)
@@ -100,9 +101,7 @@ namespace PelviNia.AndroidNativeAudio
 
         public static void setLooping(int musicID, bool looping)
         {
-            AndroidMediaPlayer player;
-            if (players.TryGetValue(musicID, out player))
-                player.AndroidJavaObject.Call("setLooping", looping);
+            CallPlayer(musicID, "setLooping", looping);
         }
 
         public static void setPlayInBackground(int musicID, bool playInBackground)

@@ -143,14 +143,18 @@ namespace Tests
         {
             LevelBase level = Day("Day1");
             LevelSoundtrack soundtrack = Find<LevelSoundtrack>();
-            // What loading the four sections would do: players by id, clip length.
-            soundtrack.audioMusicIDList = new List<int> { 10, 11, 12, 13 };
-            foreach (int id in soundtrack.audioMusicIDList)
-                Players[id] = new AndroidMediaPlayer(new AndroidJavaObject("Section" + id), id, false);
-            soundtrack.Set("androidSoundDuration", 60000f);
+            // What loading the four sections would do (a restart releases them): players by id, clip length.
+            void Load()
+            {
+                soundtrack.audioMusicIDList = new List<int> { 10, 11, 12, 13 };
+                foreach (int id in soundtrack.audioMusicIDList)
+                    Players[id] = new AndroidMediaPlayer(new AndroidJavaObject("Section" + id), id, false);
+                soundtrack.Set("androidSoundDuration", 60000f);
+            }
             Transform probe = Get<Transform>(AudioCalibration.Instance, "trans");
             try
             {
+                Load();
                 string log = Log(() => { Play(); Until(0.5f); });
                 Assert.Contains("Section10 Call start()", log);
                 Assert.DoesNotContain("Section11", log);
@@ -160,10 +164,19 @@ namespace Tests
                 Assert.InRange(AudioCalibration.RealTimeLatency, 0.001f, 0.5f);
                 Assert.InRange(soundtrack.GameplayTime, 0.2f, Clock - 0.05f);
 
-                log = Log(() => Until(1.1f)); // section 0 hands over about 1 s in
-                Assert.Contains("Section11 Call start()", log);
+                Press("Restart"); // the run's pending switch goes with it
+                Load();
+                log = Log(() => { Play(); Until(1.1f); }); // section 0 hands over about 1 s in
+                Assert.Equal(2, log.Split("Section11 Call start()").Length);
                 Assert.DoesNotContain("Section12", log);
                 Assert.False(TurboController.Instance.IsTurboOn);
+
+                Press("Restart");
+                Load();
+                Play();
+                Until(0.5f);
+                log = Log(() => { EngineHost.PressKey(KeyCode.Q); Until(1.1f); }); // no switch after game over
+                Assert.DoesNotContain("Section11", log);
             }
             finally
             {
@@ -205,7 +218,7 @@ namespace Tests
         [Fact]
         public void Job14_RocketCameraAndGatePlayOnTheSongClock()
         {
-            Day("Day1", true);
+            LevelBase level = Day("Day1", true);
             RocketCubeExplosion rocket = Find<RocketCubeExplosion>();
             Material cube = rocket.CubeRenderer.sharedMaterial;
             CameraHolder cam = CameraHolder.INSTANCE;
@@ -231,6 +244,10 @@ namespace Tests
             Assert.True(rocket.transform.localPosition == rocket.startPos && rocket.CubeRenderer.enabled && cube.GetFloat("_displacement") == 0f && rocket.ps.particleCount == 0);
             Assert.Equal(0f, bar.localEulerAngles.z, 1);
             Assert.Equal(Vector3.one, cam.ScaleContainer.localScale);
+            level.ContentTimeOffset = 1f; // the gate, like the hero, runs 1 s ahead of the clock
+            Play();
+            Until(9.05f);
+            Assert.Equal(90f, bar.localEulerAngles.z, 1);
         }
 
         [Fact]
@@ -319,11 +336,27 @@ namespace Tests
             Assert.Equal(9, billboard.gameObject.layer);
             billboard.RestoreElement();
             Assert.Equal(0, billboard.gameObject.layer);
+            GameObject sign = new GameObject("Sign") { layer = 5 };
+            ElementLayerChanger signChanger = sign.AddComponent<ElementLayerChanger>();
+            signChanger.DisableElement();
+            signChanger.RestoreElement();
+            Assert.Equal(5, sign.layer);
 
             backdrop.ShowSide(1); // a restart from side 1 shows side 0 alone
             Commands.Wait(0.6f);
             Press("Restart");
             Assert.True(coin.gameObject.activeSelf && box.Enabled && side0.layer == 8 && side1.layer == 9);
+            Counter own = new GameObject("Gate").AddComponent<Counter>(), child = Kit.Obj("Bell", own.transform).AddComponent<Counter>();
+            box.TrigerableContainer = own.gameObject;
+            Play();
+            Until(2.2f);
+            Assert.True(own.count == 1 && child.count == 1);
+        }
+
+        class Counter : MonoBehaviour, ITrigerable
+        {
+            public int count;
+            public void TriggerMe(Trigger trigger) { count++; }
         }
 
         [Fact]
@@ -352,6 +385,16 @@ namespace Tests
             tween.ResetTween();
             Commands.Wait(0.2f);
             Assert.Equal(new Vector3(1f, 0f, 0f), go.transform.localPosition);
+            GameObject moved = Inactive("ToEnd");
+            moved.transform.localPosition = new Vector3(0f, 1f, 0f);
+            LocalPosTween toEnd = moved.AddComponent<LocalPosTween>();
+            toEnd.endPos = new Vector3(3f, 1f, 0f);
+            toEnd.duration = 0.2f;
+            moved.SetActive(true);
+            toEnd.PlayTween();
+            Commands.Wait(0.3f);
+            toEnd.ResetTween();
+            Assert.Equal(new Vector3(0f, 1f, 0f), moved.transform.localPosition);
 
             Transform root = new GameObject("Pool").transform;
             GameObjectPoolItem a = Kit.Obj("A", root).AddComponent<GameObjectPoolItem>(), b = Kit.Obj("B", root).AddComponent<GameObjectPoolItem>();
@@ -386,6 +429,10 @@ namespace Tests
             audio.Stop(0.5f, 0f, () => faded++);
             Commands.Wait(0.6f);
             Assert.True(!source.isPlaying && faded == 2);
+            audio.Play();
+            audio.Stop(0.5f, 0f);
+            Commands.Wait(0.6f);
+            Assert.False(source.isPlaying);
             audio.PlayLooped(1f, 1.5f, 1); // back to 1 s once, then on past 1.5 s
             Commands.Wait(0.7f);
             Assert.InRange(source.time, 1.1f, 1.3f);
@@ -589,7 +636,7 @@ namespace Tests
             CreateLUT.fromGradient(4, gradient, ref lut);
             Assert.Equal(4, lut.width);
             for (int i = 0; i < 4; i++)
-                Near(Color.Lerp(Color.black, Color.white, i == 3 ? 1f : i / 4f), lut.GetPixel(i, 0));
+                Near(Color.Lerp(Color.black, Color.white, i / 3f), lut.GetPixel(i, 0));
             Texture2D old = lut;
             CreateLUT.fromAnimationCurve(3, new AnimationCurve(new Keyframe(0f, 0.2f), new Keyframe(1f, 0.8f)), ref lut);
             Commands.Frame();

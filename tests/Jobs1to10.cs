@@ -3,6 +3,7 @@ using System.Linq;
 using Example;
 using Hero.Character;
 using Levels;
+using Levels.Path;
 using Levels.Utils;
 using UI.City;
 using UI.City.Indicators;
@@ -128,6 +129,7 @@ namespace Tests
             LevelMapController map = Object.FindObjectOfType<LevelMapController>();
             Assert.Equal(new[] { false, true }, map.lockedPaths.Select(p => p.activeSelf));
             Assert.Equal(new[] { true, false }, map.unlockedPaths.Select(p => p.activeSelf));
+            Assert.False(Play.Day(1).IsUnclocked); // progress is not kept under the unlock flag
         }
 
         [Theory]
@@ -282,6 +284,10 @@ namespace Tests
             Assert.True(level.Hero.IsLive);
             Assert.Equal(8, ScoreCounter.instance.Score);
             Assert.InRange(level.Hero.transform.position.z, 49f, 54f);
+            PathPart stop = new GameObject("Stop").AddComponent<PathPart>(); // no end point: it stays where it starts
+            stop.pathType = PathType.Stop;
+            stop.SetEndTime(2f);
+            Assert.Equal(stop.StartPosition, stop.GetLookAtPos(1f));
         }
 
         [Fact]

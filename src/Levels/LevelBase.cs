@@ -324,7 +324,7 @@ namespace Levels
 
 		private void UpdateContent(float time)
 		{
-			UpdateAnimators(timeCounter);
+			UpdateAnimators(time);
 		}
 
 		/// <summary>

@@ -27,7 +27,7 @@ namespace Levels
 
 		private const string _StarsCollectedDataName = "_StarsCollectedDataName";
 		private const string _IsUnlockedDataName = "_IsUnlockedDataName";
-		private const string _ProgressDataName = "_IsUnlockedDataName";
+		private const string _ProgressDataName = "_ProgressDataName";
 
 		//Propert
 
@@ -59,7 +59,7 @@ namespace Levels
 		{
 			get
 			{
-				return SceneName + _IsUnlockedDataName;
+				return SceneName + _ProgressDataName;
 			}
 		}
 		public float Progress

@@ -89,6 +89,8 @@ namespace Levels
 
 		private float[] changeTimes = new float[4];
 
+		private Coroutine checkAudioCoroutine;
+
 		private float puasedTime;
 
 		public bool pauseAfterLoading;
@@ -202,7 +204,10 @@ namespace Levels
 
 		public void StopElement()
 		{
-			StopCoroutine("CheckAudioTime");
+			if (checkAudioCoroutine != null)
+			{
+				StopCoroutine(checkAudioCoroutine);
+			}
 			StopCoroutine("RestoreAudioCoro");
 		}
 
@@ -290,7 +295,10 @@ namespace Levels
 		private void OnDestroy()
 		{
 			GameController.Instance.OnGameStateChangedEvent -= OnStateChangeSpecialActions;
-			StopCoroutine("CheckAudioTime");
+			if (checkAudioCoroutine != null)
+			{
+				StopCoroutine(checkAudioCoroutine);
+			}
 			StopCoroutine("RestoreAudioCoro");
 			ReleaseAudio();
 		}
@@ -299,7 +307,10 @@ namespace Levels
 		{
 			if (state == GameState.PRE_GAME_OVER)
 			{
-				StopCoroutine("ScheduleNextAudio");
+				if (checkAudioCoroutine != null)
+				{
+					StopCoroutine(checkAudioCoroutine);
+				}
 				StopSoundtrack();
 			}
 			if (state == GameState.PAUSE)
@@ -325,15 +336,15 @@ namespace Levels
 			if (MusicID >= 0)
 			{
 				float sectionStart;
-				// The second section starts 16 s after the first section's switch, so the seek
-				// offset is taken from whichever section is playing.
+				// Each later section starts 16 s after the one before it, from the first section's
+				// switch, so the seek offset is taken from whichever section is playing.
 				if (TimeController.instance.GamePlayTime < 17f)
 				{
 					sectionStart = 1f;
 				}
 				else
 				{
-					sectionStart = 17f;
+					sectionStart = 1f + 16f * Mathf.FloorToInt((TimeController.instance.GamePlayTime - 1f) / 16f);
 				}
 				// For example, gameplay at 20 s with 0.1 s fixed latency seeks to (20 + 0.1 - 17)
 				// * 1000 = 3100 ms.
@@ -602,7 +613,7 @@ namespace Levels
 			{
 				audioSummedTime = changeTimes[audioID];
 			}
-			StartCoroutine(CheckAudioTime(audioSummedTime, audioID));
+			checkAudioCoroutine = StartCoroutine(CheckAudioTime(audioSummedTime, audioID));
 		}
 
 		private System.Collections.IEnumerator CheckAudioTime(float nextAudio, int audioID)
@@ -625,13 +636,14 @@ namespace Levels
 			}
 			if (audioID == 0)
 			{
-				// Freezes the latency and anchors the later switches 16, 32 and 48 s after this
-				// moment. changeTimes has four slots, so an index of 4 or higher would throw.
+				// Freezes the latency and anchors the later switches 16, 32, 48 s and so on after
+				// this moment, one for each section.
 				fixedLatency = currentLatency;
-				changeTimes[0] = TimeController.instance.GamePlayTime;
-				changeTimes[1] = TimeController.instance.GamePlayTime + 16f;
-				changeTimes[2] = TimeController.instance.GamePlayTime + 32f;
-				changeTimes[3] = TimeController.instance.GamePlayTime + 48f;
+				changeTimes = new float[audioMusicIDList.Count];
+				for (int i = 0; i < changeTimes.Length; i++)
+				{
+					changeTimes[i] = TimeController.instance.GamePlayTime + 16f * i;
+				}
 			}
 			audioID++;
 			PlaySoundtrack(audioID, nextAudio);
@@ -662,7 +674,7 @@ namespace Levels
 				}
 				else
 				{
-					sectionStart = 17f;
+					sectionStart = 1f + 16f * Mathf.FloorToInt((TimeController.instance.GamePlayTime - 1f) / 16f);
 				}
 				float seekPosition = (TimeController.instance.GamePlayTime + fixedLatency - sectionStart) * 1000f;
 				ANAMusic.seekTo(MusicID, (int)seekPosition);
@@ -686,19 +698,19 @@ namespace Levels
 			{
 				volumeTween.Kill();
 			}
-			StartCoroutine(RestoreAudioCoro(2f));
+			StartCoroutine("RestoreAudioCoro", 2f);
 		}
 
 		private System.Collections.IEnumerator RestoreAudioCoro(float targetTime)
 		{
 			float time = 0f;
-			// The fade time only moves forward while unpaused, so the 2 s ramp holds still during
-			// a pause.
+			// The volume and the fade time only move forward while unpaused, so the 2 s ramp
+			// holds still during a pause.
 			while (time < targetTime)
 			{
-				Volume = Mathf.Lerp(Volume, 1f, time / targetTime);
 				if (!IsPaused)
 				{
+					Volume = Mathf.Lerp(Volume, 1f, time / targetTime);
 					time += Time.deltaTime;
 				}
 				yield return null;
@@ -707,7 +719,10 @@ namespace Levels
 
 		private void StopAndroidAudio()
 		{
-			StopCoroutine("CheckAudioTime");
+			if (checkAudioCoroutine != null)
+			{
+				StopCoroutine(checkAudioCoroutine);
+			}
 			if (MusicID >= 0)
 			{
 				ANAMusic.pause(MusicID);

@@ -37,8 +37,8 @@ namespace Triggers
         {
             if (Enabled)
             {
-                // Notifies an ITrigerable on the container and every ITrigerable found in its
-                // children.
+                // Notifies an ITrigerable on the container and every other ITrigerable found in it
+                // and its children, each once.
                 if (TrigerableContainer != null)
                 {
                     var trigger = TrigerableContainer.GetComponent<ITrigerable>();
@@ -46,7 +46,8 @@ namespace Triggers
                         trigger.TriggerMe(this);
                     
                 foreach(var childTrigger in TrigerableContainer.GetComponentsInChildren<ITrigerable>())
-                    childTrigger.TriggerMe(this);
+                    if (childTrigger != trigger)
+                        childTrigger.TriggerMe(this);
                 }
 
                 // One-shot: Enabled must be set again before the next enter fires.

@@ -28,8 +28,7 @@ namespace Utils
         }
 
         /// <summary>
-        /// A flag is a float above zero, so a level's unlock flag reads true once a progress above
-        /// zero is saved under its key.
+        /// A flag is a float above zero.
         /// </summary>
         public bool LoadBool(string key, bool defaultValue)
         {

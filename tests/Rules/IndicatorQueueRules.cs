@@ -1,3 +1,4 @@
+using Levels.Path;
 using Levels.Utils;
 using UI.City.Indicators;
 using UnityEngine;
@@ -42,6 +43,36 @@ namespace Tests.Rules
             Assert.False(queue.Push(Indicator()));
             Assert.True(queue.IsFull);
             Assert.Same(queue.transform, second.transform.parent);
+        }
+
+        [Fact]
+        public void ShowKeepsOnlyAValidHintAndDropsAPartWithoutHintSprite()
+        {
+            GameObject lightHint = TestSupport.Inactive("light");
+            Image circle = new GameObject("circle").AddComponent<Image>();
+            circle.transform.SetParent(lightHint.transform);
+            TapLightIndicatorHint hint = lightHint.AddComponent<TapLightIndicatorHint>().Set("types", new System.Collections.Generic.List<PathType> { PathType.Stop });
+            hint.circle = circle.transform;
+            lightHint.SetActive(true);
+            TapIndicator indicator = Indicator().Set("HintImage", new GameObject("hint").AddComponent<Image>());
+            indicator.hints = new TapIndicatorHintBase[] { hint };
+            PathPart Part(PathType next, bool withSprite)
+            {
+                PathPart part = new GameObject("part").AddComponent<PathPart>();
+                part.nextPath = new GameObject("next").AddComponent<PathPart>();
+                part.nextPath.pathType = next;
+                if (withSprite) part.RefreshHintSprite();
+                return part;
+            }
+
+            indicator.Show(queue, Part(PathType.Stop, true), 1f);
+            Assert.True(circle.enabled);
+            indicator.Hide();
+            indicator.Show(queue, Part(PathType.Normal, true), 1f); // no hint serves it
+            Assert.False(circle.enabled);
+            indicator.Hide();
+            indicator.Show(queue, Part(PathType.Stop, false), 1f);
+            Assert.True(queue.Push(indicator)); // it was not queued
         }
 
         [Fact]

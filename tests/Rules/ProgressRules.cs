@@ -93,6 +93,19 @@ namespace Tests.Rules
             Assert.Equal(locked ? new string[0] : new[] { "Day2" }, loads);
         }
 
+        [Fact]
+        public void ButtonWithoutSettingsShowsUnavailableAndLocksTheNext()
+        {
+            GameObject available = new GameObject("available"), unavailable = new GameObject("unavailable"), lockIcon = new GameObject("lock");
+            LevelButton empty = TestSupport.Inactive("empty").AddComponent<LevelButton>().Set("AvailableContent", available).Set("UnAvailableContent", unavailable);
+            empty.gameObject.SetActive(true);
+            Assert.True(unavailable.activeSelf && !available.activeSelf);
+            LevelButton next = TestSupport.Inactive("next").AddComponent<LevelButton>().Set("levelSettings", Level("Day2")).Set("lockIcon", lockIcon)
+                .Set("dayNumer", new GameObject().AddComponent<Text>()).Set("dayName", new GameObject().AddComponent<Text>());
+            next.CheckIfLockLevel(empty);
+            Assert.True(lockIcon.activeSelf);
+        }
+
         [Theory]
         [InlineData(0f, true)]
         [InlineData(0.75f, false)]

@@ -13,13 +13,13 @@ namespace Levels.Helpers
         /// </summary>
         public void Generate()
         {
-            // GetComponentsInChildren also returns this transform and deeper descendants, so the
-            // root is skipped explicitly.
+            // GetComponentsInChildren also returns this transform and deeper descendants, so only
+            // the direct children are taken as platforms.
             Transform[] platforms = GetComponentsInChildren<Transform>();
 
             foreach (Transform platform in platforms)
             {
-                if (platform != transform)
+                if (platform.parent == transform)
                 {
                     GenerateCubes(platform.gameObject);
                 }
@@ -30,7 +30,7 @@ namespace Levels.Helpers
             // and needs it still alive.
             for (int i = 0; i < platforms.Length; i++)
             {
-                if (platforms[i] != transform)
+                if (platforms[i].parent == transform)
                 {
                     DestroyImmediate(platforms[i].gameObject);
                 }

@@ -298,7 +298,7 @@ namespace Levels.Path
                 }
             }
 
-            var toEnd = EndPos.position - StartPosition;
+            var toEnd = EndPosition - StartPosition;
             toEnd.Scale(new Vector3(pathProgress_, pathProgress_, pathProgress_));
 
             return PhysicPosition(StartPosition + toEnd);
@@ -337,7 +337,7 @@ namespace Levels.Path
 
             // This is the time until the hero should reach the target. It is floored at one frame,
             // so the step never overshoots and a zero gap never divides by zero.
-            var timeLeft = Mathf.Abs(Mathf.LerpUnclamped(StartTime, Endtime, pathProgress) - time);
+            var timeLeft = Mathf.Abs(Mathf.LerpUnclamped(StartTime + pathTimeOffset, Endtime, pathProgress) - time);
 
             if (timeLeft <= Time.deltaTime)
             {

@@ -13,6 +13,7 @@ namespace Levels.Utils
 
 		public void SetLayer(int lareyValue)
 		{
+			_originLayer = originLayer;
 			GameObjectUtils.SetLayerRecursively(base.gameObject, lareyValue);
 		}
 
@@ -34,8 +35,8 @@ namespace Levels.Utils
 		}
 
 		/// <summary>
-		/// Captured on first read, so it must be read before any SetLayer call or it will record
-		/// the changed layer.
+		/// Captured on first read; SetLayer reads it before its first change, so it keeps the
+		/// layer the element had before any change.
 		/// </summary>
 		private int originLayer
 		{

@@ -170,7 +170,7 @@ namespace Levels.Utils
 						effectNotes[midiNote.channel].Add(new EffectNote
 						{
 							startTime = noteStart + timeOffset,
-							duration = noteDuration + timeOffset,
+							duration = noteDuration,
 							note = midiNote.note
 						});
 					}

@@ -51,7 +51,7 @@ namespace UI.City
 
             tweens.Add(rotTween);
 
-            Background.DOFade(1f, InDuration);
+            tweens.Add(Background.DOFade(1f, InDuration));
             var tween = Boss.DOColor(Color.red, InDuration);
             tweens.Add(tween);
 
@@ -64,6 +64,7 @@ namespace UI.City
                 scaleTransforms[i].localScale = Vector3.zero;
                 tween = scaleTransforms[i].DOScale(Vector3.one, InDuration);
                 tween.SetEase(Ease.OutBack);
+                tweens.Add(tween);
             }
         }
 
@@ -77,7 +78,7 @@ namespace UI.City
             Tweener tween = null;
 
             var cloudTime = OutDuration / Clouds.Length;
-            Background.DOFade(0f, OutDuration);
+            tweens.Add(Background.DOFade(0f, OutDuration));
             for (int i = 0; i < Clouds.Length; i++)
             {
                 tween = Clouds[i].transform.DOScale(Vector3.zero, cloudTime);

@@ -97,11 +97,9 @@ namespace Utils.Audio
         {
             ReleaseListeners();
             Fade(fadeDuration, endVolume, onFadeCompletedCallBack);
-            if (onFadeCompletedCallBack != null) {
-                // Stop is added after the callback, so the source stops only when a callback was
-                // given.
-                onFadeCompleted += Stop;
-            }
+            // Stop is added after the callback, so the source stops once the fade and any
+            // callback are done.
+            onFadeCompleted += Stop;
         }
      
         public void Pause()

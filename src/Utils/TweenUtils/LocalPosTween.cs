@@ -17,7 +17,8 @@ namespace Utils.TweenUtils
         bool startPosSet;
         Vector3? _startPos;
         /// <summary>
-        /// Captured on first access and kept, so ResetTween always returns to that original spot.
+        /// Captured in Awake, before any tween moves the object, and kept, so ResetTween always
+        /// returns to that original spot.
         /// </summary>
         Vector3 startPos {
             get {
@@ -48,6 +49,7 @@ namespace Utils.TweenUtils
 
         protected override void Awake()
         {
+            _startPos = transform.localPosition;
             base.Awake();
         }
 

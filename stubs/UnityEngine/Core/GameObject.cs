@@ -201,6 +201,12 @@ namespace UnityEngine
                 if (co.owner == this && co.methodName == methodName) co.done = true;
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (routine.owner == this) routine.done = true;
+        }
+
         public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time)

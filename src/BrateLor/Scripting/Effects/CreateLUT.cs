@@ -6,8 +6,8 @@ namespace BrateLor.Scripting.Effects
 	public static class CreateLUT
 	{
 		/// <summary>
-		/// Replaces any previous texture with a steps x 1 strip. With steps 4, pixels sample 0,
-		/// 0.25, 0.5 and 1.0.
+		/// Replaces any previous texture with a steps x 1 strip, sampled evenly from 0 to 1. With
+		/// steps 4, pixels sample 0, 1/3, 2/3 and 1.0.
 		/// </summary>
 		public static void fromGradient(int steps, Gradient gradient, ref Texture2D texture)
 		{
@@ -20,7 +20,7 @@ namespace BrateLor.Scripting.Effects
 			
 			for (int i = 1; i < steps - 1; ++i)
 			{
-				Color color = gradient.Evaluate((float)i / steps);
+				Color color = gradient.Evaluate((float)i / (steps - 1));
                 texture.SetPixel(i, 0, color);
 			}
 			
@@ -40,7 +40,7 @@ namespace BrateLor.Scripting.Effects
 			
 			for (int i = 1; i < steps - 1; ++i)
 			{
-				float value = curve.Evaluate((float)i / steps);
+				float value = curve.Evaluate((float)i / (steps - 1));
 				texture.SetPixel(i, 0, new Color(0, 0, 0, value));
 			}
 			

@@ -97,6 +97,7 @@ namespace UI.City.Indicators
             else
             {
                 ReturnObjectToPool();
+                return;
             }
 
             isActivated = true;
@@ -112,7 +113,8 @@ namespace UI.City.Indicators
             queue.Push(this);
 
             // Every hint is hidden first, and the last hint valid for this path type is the one
-            // kept.
+            // kept, or none.
+            hint = null;
             for (int i = 0; i < hints.Length; i++)
             {
                 hints[i].Show(false);

@@ -39,7 +39,7 @@ namespace UI.City.Menu
 
         void OnEnable()
         {
-            Debug.Log("current level " + levelSettings.name + " is locked = " + isLocked);
+            Debug.Log("current level " + (levelSettings != null ? levelSettings.name : "none") + " is locked = " + isLocked);
 
             if (levelSettings != null)
             {
@@ -72,14 +72,14 @@ namespace UI.City.Menu
 
         /// <summary>
         /// Unlocked only when the previous level's Progress is above zero. Zero or negative locks
-        /// it.
+        /// it, as does a missing level settings on either button.
         /// </summary>
         public void CheckIfLockLevel(LevelButton previousLevel)
         {
-            Debug.Log("current level " + levelSettings.name + " checking level " + previousLevel.levelSettings.Progress);
+            Debug.Log("current level " + (levelSettings != null ? levelSettings.name : "none") + " checking level " + (previousLevel.levelSettings != null ? previousLevel.levelSettings.Progress : 0f));
 
             //if device storage data has value in Stars list
-            if (previousLevel.levelSettings.Progress > 0)
+            if (levelSettings != null && previousLevel.levelSettings != null && previousLevel.levelSettings.Progress > 0)
             {
                 LockLevel(false);
             }

@@ -608,7 +608,9 @@ namespace Tests
         public void Job20_CubeWall_MeshMergerGizmos_Lut_ImageEffect()
         {
             CubeWalCreator wall = new GameObject("Wall").AddComponent<CubeWalCreator>();
-            Kit.Obj("Slab", wall.transform).transform.localScale = new Vector3(2f, 2f, 2f);
+            GameObject slab = Kit.Obj("Slab", wall.transform);
+            slab.transform.localScale = new Vector3(2f, 2f, 2f);
+            Kit.Obj("Bolt", slab.transform); // goes with its platform
             wall.Generate();
             var corners = new HashSet<Vector2>();
             foreach (Transform c in wall.transform)

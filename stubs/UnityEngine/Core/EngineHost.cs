@@ -207,7 +207,7 @@ namespace UnityEngine
             if (c is MonoBehaviour m) StopCoroutines(m);
             if (c.awoken) Call(c, "OnDestroy");
             c.m_Destroyed = true;
-            c.gameObject.components.Remove(c);
+            c.m_GameObject.components.Remove(c);
         }
 
         // ---- messages by reflection ----

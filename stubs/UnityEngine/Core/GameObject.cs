@@ -140,7 +140,14 @@ namespace UnityEngine
     {
         internal bool awoken, on, started;
 
-        public GameObject gameObject { get; internal set; }
+        internal GameObject m_GameObject;
+
+        // As in Unity, a destroyed component's object can't be reached any more.
+        public GameObject gameObject
+        {
+            get { if (m_Destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return m_GameObject; }
+            internal set { m_GameObject = value; }
+        }
         public Transform transform { get { return gameObject.transform; } }
 
         public string tag
@@ -229,6 +236,11 @@ namespace UnityEngine
             EngineHost.Call(so, "OnEnable");
             return so;
         }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class YieldInstruction { }

@@ -167,7 +167,7 @@ namespace Tests
                 Press("Restart"); // the run's pending switch goes with it
                 Load();
                 log = Log(() => { Play(); Until(1.1f); }); // section 0 hands over about 1 s in
-                Assert.Equal(2, log.Split("Section11 Call start()").Length);
+                Assert.Equal(2, log.Split("Section11 Call start()").Length); // started once
                 Assert.DoesNotContain("Section12", log);
                 Assert.False(TurboController.Instance.IsTurboOn);
 

@@ -204,10 +204,7 @@ namespace Levels
 
 		public void StopElement()
 		{
-			if (checkAudioCoroutine != null)
-			{
-				StopCoroutine(checkAudioCoroutine);
-			}
+			StopCheckAudioTime();
 			StopCoroutine("RestoreAudioCoro");
 		}
 
@@ -295,10 +292,7 @@ namespace Levels
 		private void OnDestroy()
 		{
 			GameController.Instance.OnGameStateChangedEvent -= OnStateChangeSpecialActions;
-			if (checkAudioCoroutine != null)
-			{
-				StopCoroutine(checkAudioCoroutine);
-			}
+			StopCheckAudioTime();
 			StopCoroutine("RestoreAudioCoro");
 			ReleaseAudio();
 		}
@@ -307,10 +301,7 @@ namespace Levels
 		{
 			if (state == GameState.PRE_GAME_OVER)
 			{
-				if (checkAudioCoroutine != null)
-				{
-					StopCoroutine(checkAudioCoroutine);
-				}
+				StopCheckAudioTime();
 				StopSoundtrack();
 			}
 			if (state == GameState.PAUSE)
@@ -717,12 +708,20 @@ namespace Levels
 			}
 		}
 
-		private void StopAndroidAudio()
+		/// <summary>
+		/// Stops the pending section switch that ScheduleNextAudio started, if any.
+		/// </summary>
+		private void StopCheckAudioTime()
 		{
 			if (checkAudioCoroutine != null)
 			{
 				StopCoroutine(checkAudioCoroutine);
 			}
+		}
+
+		private void StopAndroidAudio()
+		{
+			StopCheckAudioTime();
 			if (MusicID >= 0)
 			{
 				ANAMusic.pause(MusicID);

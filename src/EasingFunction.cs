@@ -51,7 +51,7 @@ public static class EasingFunction
     /// <summary>
     /// Interpolates the rotation by the eased progress.
     /// </summary>
-    public static QuaternionFunction GetEasingQuaterionFunction(Ease easingFunction)
+    public static QuaternionFunction GetEasingQuaternionFunction(Ease easingFunction)
     {
         Function function = GetEasingFunction(easingFunction);
         return (Quaternion start, Quaternion end, float value, out Quaternion result) => result = Quaternion.Lerp(start, end, function(0f, 1f, value));

@@ -28,10 +28,10 @@ public class LevelMapController : MonoBehaviour
         // Child order in the hierarchy defines the unlock chain.
         buttons = GetComponentsInChildren<LevelMapButton>();
         playButtonHighlight = playButton.GetComponent<Image>();
-        CheckIfLevelSUnlocked();
+        CheckIfLevelsUnlocked();
     }
 
-    private void CheckIfLevelSUnlocked()
+    private void CheckIfLevelsUnlocked()
     {
         for (int i = 1; i < buttons.Length; i++)
         {

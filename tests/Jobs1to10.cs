@@ -129,7 +129,7 @@ namespace Tests
             LevelMapController map = Object.FindObjectOfType<LevelMapController>();
             Assert.Equal(new[] { false, true }, map.lockedPaths.Select(p => p.activeSelf));
             Assert.Equal(new[] { true, false }, map.unlockedPaths.Select(p => p.activeSelf));
-            Assert.False(Play.Day(1).IsUnclocked); // progress is not kept under the unlock flag
+            Assert.False(Play.Day(1).IsUnlocked); // progress is not kept under the unlock flag
         }
 
         [Theory]

@@ -22,7 +22,7 @@ namespace Configs
         public static HintsConfig Instance {
             get {
                 if (instance == null) {
-                    instance = LoadFromResouces();
+                    instance = LoadFromResources();
                 }
                 return instance;
             }
@@ -31,7 +31,7 @@ namespace Configs
         [SerializeField]
         private List<PathHint> hints;
 
-        private static HintsConfig LoadFromResouces() {
+        private static HintsConfig LoadFromResources() {
             return Resources.Load(configPath) as HintsConfig;
         }
 

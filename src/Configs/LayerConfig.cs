@@ -12,7 +12,7 @@ namespace Configs
         public static LayerConfig Instance {
             get {
                 if (instance == null) {
-                    instance = LoadFromResouces();
+                    instance = LoadFromResources();
                 }
                 return instance;
             }
@@ -44,7 +44,7 @@ namespace Configs
             get { return groundLayer; }
         }
 
-        private static LayerConfig LoadFromResouces() {
+        private static LayerConfig LoadFromResources() {
             return Resources.Load(configPath) as LayerConfig;
         }
     }

@@ -15,7 +15,7 @@ namespace Configs
         public static LevelSettingsConfig Instance {
             get {
                 if (instance == null) {
-                    instance = LoadFromResouces();
+                    instance = LoadFromResources();
                 }
                 return instance;
             }
@@ -26,7 +26,7 @@ namespace Configs
         /// Loads the asset from a Resources folder at configPath; yields null when no asset of this
         /// type is there.
         /// </summary>
-        private static LevelSettingsConfig LoadFromResouces() {
+        private static LevelSettingsConfig LoadFromResources() {
             return Resources.Load(configPath) as LevelSettingsConfig;
         }
 

@@ -29,7 +29,7 @@ namespace Levels
 		private const string _IsUnlockedDataName = "_IsUnlockedDataName";
 		private const string _ProgressDataName = "_ProgressDataName";
 
-		//Propert
+		//Properties
 
 		public static LevelSettings Current
 		{
@@ -122,7 +122,7 @@ namespace Levels
 			}
 		}
 
-		public bool IsUnclocked
+		public bool IsUnlocked
 		{
 			get
 			{

@@ -91,7 +91,7 @@ namespace Levels
 
 		private Coroutine checkAudioCoroutine;
 
-		private float puasedTime;
+		private float pausedTime;
 
 		public bool pauseAfterLoading;
 

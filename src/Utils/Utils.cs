@@ -110,8 +110,8 @@ namespace Utils
         public EasingFunction.Ease ease;
         public float defaultDuration;
 
-        EasingFunction.QuaternionFunction easiningFunction;
-        List<PlayReqest> playRequests = new List<PlayReqest>();
+        EasingFunction.QuaternionFunction easingFunction;
+        List<PlayRequest> playRequests = new List<PlayRequest>();
         float progress;
         float timeCounter;
         float duration;
@@ -121,7 +121,7 @@ namespace Utils
         Quaternion ret;
         public void Init()
         {
-            easiningFunction = EasingFunction.GetEasingQuaterionFunction(ease);
+            easingFunction = EasingFunction.GetEasingQuaternionFunction(ease);
         }
 
         public void Play(bool loop = false)
@@ -134,7 +134,7 @@ namespace Utils
         /// </summary>
         public void Play(float duration, float delay = 0, bool loop = false)
         {
-            PlayReqest playRequest = new PlayReqest();
+            PlayRequest playRequest = new PlayRequest();
             playRequest.duration = duration;
             playRequest.delay = delay;
             playRequest.timeCounter = 0;
@@ -145,7 +145,7 @@ namespace Utils
         /// <summary>
         /// Starting a request cancels whatever is running, restarting from startValue.
         /// </summary>
-        void DoPlayRequest(PlayReqest playRequest)
+        void DoPlayRequest(PlayRequest playRequest)
         {
             if (playRequests.Contains(playRequest)) {
                 playRequests.Remove(playRequest);
@@ -185,10 +185,10 @@ namespace Utils
                     // on its first step.
                     progress = timeCounter / duration;
                     if (!isLoopBack) {
-                        easiningFunction(startValue, endValue, progress, out value);
+                        easingFunction(startValue, endValue, progress, out value);
                     }
                     else {
-                        easiningFunction(endValue, startValue, progress, out value);
+                        easingFunction(endValue, startValue, progress, out value);
                     }
                     if (progress >= 1f) {
                         // A loop plays forward, then once backward, then stops; it does not
@@ -218,7 +218,7 @@ namespace Utils
 
         }
 
-        class PlayReqest {
+        class PlayRequest {
             public float duration;
             public float delay;
             public bool loop;
@@ -237,8 +237,8 @@ namespace Utils
         public EasingFunction.Ease ease;
         public float defaultDuration;
 
-        EasingFunction.Vector3Function easiningFunction;
-        List<PlayReqest> playRequests = new List<PlayReqest>();
+        EasingFunction.Vector3Function easingFunction;
+        List<PlayRequest> playRequests = new List<PlayRequest>();
         float progress;
         float timeCounter;
         float duration;
@@ -248,7 +248,7 @@ namespace Utils
         Vector3 ret;
         public void Init()
         {
-            easiningFunction = EasingFunction.GetEasingVector3Function(ease);
+            easingFunction = EasingFunction.GetEasingVector3Function(ease);
         }
 
         public void Play(bool loop = false)
@@ -258,7 +258,7 @@ namespace Utils
 
         public void Play(float duration, float delay = 0, bool loop = false)
         {
-            PlayReqest playRequest = new PlayReqest();
+            PlayRequest playRequest = new PlayRequest();
             playRequest.duration = duration;
             playRequest.delay = delay;
             playRequest.timeCounter = 0;
@@ -266,7 +266,7 @@ namespace Utils
             playRequests.Add(playRequest);
         }
 
-        void DoPlayRequest(PlayReqest playRequest)
+        void DoPlayRequest(PlayRequest playRequest)
         {
             if (playRequests.Contains(playRequest)) {
                 playRequests.Remove(playRequest);
@@ -305,10 +305,10 @@ namespace Utils
                     timeCounter += deltaTime;
                     progress = timeCounter / duration;
                     if (!isLoopBack) {
-                        value = easiningFunction(startValue, endValue, progress);
+                        value = easingFunction(startValue, endValue, progress);
                     }
                     else {
-                        value = easiningFunction(endValue, startValue, progress);
+                        value = easingFunction(endValue, startValue, progress);
                     }
                     // Snaps to the exact end value so easing overshoot or float error does not
                     // remain.
@@ -338,7 +338,7 @@ namespace Utils
 
         }
 
-        class PlayReqest {
+        class PlayRequest {
             public float duration;
             public float delay;
             public bool loop;

@@ -21,7 +21,7 @@ namespace Tests.Rules
             Assert.True(v(a, b, 1f) == b);
 
             Quaternion qa = Quaternion.Euler(0, 30, 0), qb = Quaternion.Euler(10, 120, 0), q;
-            EasingFunction.QuaternionFunction r = EasingFunction.GetEasingQuaterionFunction(ease);
+            EasingFunction.QuaternionFunction r = EasingFunction.GetEasingQuaternionFunction(ease);
             r(qa, qb, 0f, out q);
             Assert.True(Quaternion.Angle(q, qa) < 0.1f);
             r(qa, qb, 1f, out q);

@@ -11,10 +11,10 @@ namespace Levels.Utils
 
 		private int? _originLayer;
 
-		public void SetLayer(int lareyValue)
+		public void SetLayer(int layerValue)
 		{
 			_originLayer = originLayer;
-			GameObjectUtils.SetLayerRecursively(base.gameObject, lareyValue);
+			GameObjectUtils.SetLayerRecursively(base.gameObject, layerValue);
 		}
 
 		public void DisableElement()

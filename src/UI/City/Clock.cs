@@ -49,7 +49,7 @@ namespace UI.City
             scaleVector.Init();
 
             ScoreCounter.instance.OnScoreChanged += OnScoreChanged;
-            LevelEffectsMidiReader.instance.RegisterEvent(1, EvectMidiNoteReceived);
+            LevelEffectsMidiReader.instance.RegisterEvent(1, EffectMidiNoteReceived);
 
             InitStars(level);
         }
@@ -81,7 +81,7 @@ namespace UI.City
 
 
 
-        void EvectMidiNoteReceived(LevelEffectsMidiReader.EffectNote effectNote)
+        void EffectMidiNoteReceived(LevelEffectsMidiReader.EffectNote effectNote)
         {
             // Only notes listed in notes trigger the scale pulse. Other MIDI notes are ignored.
             if (notes.Contains(effectNote.note))

@@ -12,7 +12,7 @@ namespace Utils.Audio
             get { return audioSource.volume; }
             set {
                 audioSource.volume = value;
-                isFaiding = false;
+                isFading = false;
             }
         }
         public float Time {
@@ -112,7 +112,7 @@ namespace Utils.Audio
             audioSource.UnPause();
         }
 
-        bool isFaiding;
+        bool isFading;
         float fadeTimeCounter;
         float fadeDuration;
         float fadeEndVolume;
@@ -122,7 +122,7 @@ namespace Utils.Audio
         /// </summary>
         public void Fade(float fadeDuration, float endVolume, FadeCompleted onFadeCompletedCallBack = null)
         {
-            isFaiding = true;
+            isFading = true;
             fadeTimeCounter = 0;
             fadeStartVolume = audioSource.volume;
             this.fadeDuration = fadeDuration;
@@ -164,14 +164,14 @@ namespace Utils.Audio
 
         private void FadeUpdate()
         {
-            if (isFaiding) {
+            if (isFading) {
                 // Unscaled time keeps fades moving while the game is paused by timeScale.
                 fadeTimeCounter += UnityEngine.Time.unscaledDeltaTime;
                 // Mathf.Lerp clamps, so 0.5s into a 1s fade from 1 to 0 gives 0.5.
                 audioSource.volume = Mathf.Lerp(fadeStartVolume, fadeEndVolume, fadeTimeCounter / fadeDuration);
                 // Volume is snapped to the end value so the last frame does not leave it short.
                 if (fadeTimeCounter > fadeDuration) {
-                    isFaiding = false;
+                    isFading = false;
                     audioSource.volume = fadeEndVolume;
                     if (onFadeCompleted != null) {
                         onFadeCompleted();

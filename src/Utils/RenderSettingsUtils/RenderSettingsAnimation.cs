@@ -41,12 +41,12 @@ namespace Utils.RenderSettingsUtils
         Color startAmbient;
         Color initAmbient;
         bool isAnimating;
-        float starTime;
+        float startTime;
         float progress;
         public override void StartAnimation(float time)
         {
             isAnimating = true;
-            starTime = time;
+            startTime = time;
             startAmbient = RenderSettings.ambientLight;
         }
 
@@ -74,7 +74,7 @@ namespace Utils.RenderSettingsUtils
             if (isAnimating) {
                 // A 2-second duration started at time 10 reaches 0.5 at time 11; Color.Lerp clamps
                 // anything past 1.
-                progress = (time - starTime)/ duration;
+                progress = (time - startTime)/ duration;
                 RenderSettings.ambientLight = Color.Lerp(startAmbient, ambient, progress);
                 if (progress >= 1) {
                     StopAnimation();
@@ -96,12 +96,12 @@ namespace Utils.RenderSettingsUtils
         float initFogStartDistance;
         float initFogEndDistance;
         bool isAnimating;
-        float starTime;
+        float startTime;
         float progress;
         public override void StartAnimation(float time)
         {
             isAnimating = true;
-            starTime = time;
+            startTime = time;
             startFogColor = RenderSettings.fogColor;
             startFogStartDistance = RenderSettings.fogStartDistance;
             startFogEndDistance = RenderSettings.fogEndDistance;
@@ -134,7 +134,7 @@ namespace Utils.RenderSettingsUtils
         {
             if (isAnimating) {
                 // Color.Lerp and Mathf.Lerp clamp anything past 1.
-                progress = (time - starTime)/ duration;
+                progress = (time - startTime)/ duration;
                 RenderSettings.fogColor = Color.Lerp(startFogColor, fogColor, progress);
                 RenderSettings.fogStartDistance = Mathf.Lerp(startFogStartDistance, fogStartDistance, progress);
                 RenderSettings.fogEndDistance = Mathf.Lerp(startFogEndDistance, fogEndDistance, progress);

@@ -42,7 +42,7 @@ namespace UI.City.Indicators
         /// Tap indexes of every indicator pushed since the last reset. Pop does not remove them, so
         /// taps for popped indicators still show the effect.
         /// </summary>
-        List<int> tapIndexexHistory = new List<int>();
+        List<int> tapIndexesHistory = new List<int>();
 
         #region tap effect
 
@@ -110,7 +110,7 @@ namespace UI.City.Indicators
                 rTran.rt.SetParent(transform);
                 rTran.rt.localRotation = Quaternion.identity;
 
-                tapIndexexHistory.Add(rTran.TapIndex);
+                tapIndexesHistory.Add(rTran.TapIndex);
                 return true;
             }
             return false;
@@ -141,7 +141,7 @@ namespace UI.City.Indicators
             switch (tapType)
             {
                 case TapType.Perfect:
-                    ShowPrefect();
+                    ShowPerfect();
                     break;
 
                 case TapType.Good:
@@ -157,21 +157,21 @@ namespace UI.City.Indicators
                     break;
             }
 
-            if (IsPlaying && tapIndexexHistory.Contains(inputIndex))
+            if (IsPlaying && tapIndexesHistory.Contains(inputIndex))
             {
-                ShowTappEffect(tapType, inputIndex);
+                ShowTapEffect(tapType, inputIndex);
             }
         }
 
         /// <summary>
         /// Subclasses may override this to vary the effect per input index.
         /// </summary>
-        protected virtual void ShowTappEffect(TapType tapType, int inputIndex)
+        protected virtual void ShowTapEffect(TapType tapType, int inputIndex)
         {
-            ShowTappEffect(tapType);
+            ShowTapEffect(tapType);
         }
 
-        protected virtual void ShowTappEffect(TapType tapType)
+        protected virtual void ShowTapEffect(TapType tapType)
         {
             // Shows only while the effect object is active, which is between InitElement or
             // ResetElement and LevelExited.
@@ -184,7 +184,7 @@ namespace UI.City.Indicators
             ShowIndicatorTween(GoodColor);
         }
 
-        void ShowPrefect()
+        void ShowPerfect()
         {
             ShowIndicatorTween(PerfectColor);
         }
@@ -247,7 +247,7 @@ namespace UI.City.Indicators
 
             queue.Clear();
             canvasGroup.alpha = 0f;
-            tapIndexexHistory.Clear();            
+            tapIndexesHistory.Clear();            
             tapEffect.gameObject.SetActive(true);
         }
 

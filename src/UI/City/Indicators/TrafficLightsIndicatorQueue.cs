@@ -50,7 +50,7 @@ namespace UI.City.Indicators
 	    /// </summary>
 	    private Dictionary<int,Vector3> indicatorsHistory = new Dictionary<int, Vector3>();
 
-		protected override void ShowTappEffect(TapType tapType, int inputIndex)
+		protected override void ShowTapEffect(TapType tapType, int inputIndex)
 	    {
 		    // For an unknown index, the effect stays where it was last placed.
 		    if (indicatorsHistory.ContainsKey(inputIndex))
@@ -58,7 +58,7 @@ namespace UI.City.Indicators
 			    tapEffect.transform.position = indicatorsHistory[inputIndex] + tapEffectOffsetPos;
 		    }
 		    
-		    base.ShowTappEffect(tapType,inputIndex);
+		    base.ShowTapEffect(tapType,inputIndex);
 	    }
 
 	    private void SetIndicatorPosition(TapIndicator indicator,RectTransform newParent)

@@ -48,7 +48,7 @@ namespace UI.City.Menu
         void Awake()
         {
             buttons = GetComponentsInChildren<LevelButton>();
-            CheckIfLevelSUnlocked();
+            CheckIfLevelsUnlocked();
             Show(currentIndex, false);
         }
 
@@ -134,7 +134,7 @@ namespace UI.City.Menu
         #region Local Methods
         /* Check if level is unlocked and achieved
          */
-        void CheckIfLevelSUnlocked()
+        void CheckIfLevelsUnlocked()
         {
             // Starts at 1 because the first level has no predecessor.
             for (int i = 1; i < this.buttons.Length; i++)

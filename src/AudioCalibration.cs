@@ -6,10 +6,10 @@ public class AudioCalibration : MonoBehaviour
 	public static AudioCalibration Instance
 	{
 		get {
-			if (AudioCalibration.instance == null) {
-				AudioCalibration.instance = FindObjectOfType<AudioCalibration>();
+			if (instance == null) {
+				instance = FindObjectOfType<AudioCalibration>();
 			}
-			return AudioCalibration.instance;
+			return instance;
 		}
 	}
 
@@ -69,7 +69,7 @@ public class AudioCalibration : MonoBehaviour
 			if (levelSoundtrack.updateSynchro) {
 				levelSoundtrack.updateSynchro = false;
 				float realtimeSinceStartup = Time.realtimeSinceStartup - realTimeSinceStart;
-				if (levelSoundtrack.CurrentTime - this.initialOffset - realtimeSinceStartup > lateTimeMax) {
+				if (levelSoundtrack.CurrentTime - initialOffset - realtimeSinceStartup > lateTimeMax) {
 					lateTimeMax = levelSoundtrack.CurrentTime - initialOffset - realtimeSinceStartup;
 				}
 				

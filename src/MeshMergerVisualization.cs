@@ -84,7 +84,7 @@ public class MeshMergerVisualization : MonoBehaviour
             Vector3 centre = Vector3.Lerp(corner1, corner3, 0.5f);
             // Colour runs by group / maxGroup. With maxGroup 4 and colours unswapped, group 1
             // gives red 0.75 and blue 0.25, and group 4 gives red 0 and blue 1.
-            Gizmos.color = new Color(Mathf.Abs(_colorVector2.x - (1f / (float)FourPoint.maxGroup) * (float)chunks[i].group), 0, Mathf.Abs(_colorVector2.y - (1f / (float)FourPoint.maxGroup) * (float)chunks[i].group));
+            Gizmos.color = new Color(Mathf.Abs(_colorVector2.x - (1f / FourPoint.maxGroup) * chunks[i].group), 0, Mathf.Abs(_colorVector2.y - (1f / FourPoint.maxGroup) * chunks[i].group));
                 // Boxes are flat at y = 0 and one unit tall.
                 Gizmos.DrawWireCube(centre, new Vector3(xsize, 1, zsize));
         }
@@ -96,7 +96,7 @@ public class MeshMergerVisualization : MonoBehaviour
             Vector3 corner3 = new Vector3(items[i].min_x, 0, items[i].min_z);
             Vector3 centre = Vector3.Lerp(corner1, corner3, 0.5f);
             // Items use the opposite gradient and green 0.5, so they stand apart from chunks.
-            Gizmos.color = new Color(Mathf.Abs(_colorVector2.y - (1f / (float)FourPoint.maxGroup) * (float)items[i].group), 0.5f, Mathf.Abs(_colorVector2.x - (1f / (float)FourPoint.maxGroup) * (float)items[i].group));
+            Gizmos.color = new Color(Mathf.Abs(_colorVector2.y - (1f / FourPoint.maxGroup) * items[i].group), 0.5f, Mathf.Abs(_colorVector2.x - (1f / FourPoint.maxGroup) * items[i].group));
             Gizmos.DrawWireCube(centre, new Vector3(xsize, 1, zsize));
         }
     }

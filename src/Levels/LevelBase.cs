@@ -98,8 +98,7 @@ namespace Levels
         /// </summary>
         public TapTime? GetTapTime(int index)
         {
-            var tapTime = index >= 0 && index < _tapTimes.Length ? _tapTimes[index] : (TapTime?)null;
-            return tapTime;
+            return index >= 0 && index < _tapTimes.Length ? _tapTimes[index] : (TapTime?)null;
         }
 
 		/// <summary>

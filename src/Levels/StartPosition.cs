@@ -20,7 +20,7 @@ namespace Levels
 
 		public float AudioDelay => audioDelay;
 
-		public Vector3 HeroPos => base.transform.position;
+		public Vector3 HeroPos => transform.position;
 
 		public void SetUpCamera()
 		{

@@ -15,9 +15,9 @@ namespace Levels.Path
 		public void Generate()
 		{
 			// DestroyImmediate removes a child at once, so index 0 always holds the next child.
-			while (base.transform.childCount > 0)
+			while (transform.childCount > 0)
 			{
-				Object.DestroyImmediate(base.transform.GetChild(0).gameObject);
+				Object.DestroyImmediate(transform.GetChild(0).gameObject);
 			}
 			PathPart[] pathParts = path.GetComponentsInChildren<PathPart>();
 			for (int i = 0; i < pathParts.Length; i++)
@@ -25,7 +25,7 @@ namespace Levels.Path
 				// One road piece per part, turned like the part, placed at EndPosLocalOffset in the
 				// part's space and stretched along z by the part's length.
 				Transform part = pathParts[i].transform;
-				GameObject road = Object.Instantiate(prefab, base.transform);
+				GameObject road = Object.Instantiate(prefab, transform);
 				road.transform.position = part.TransformPoint(EndPosLocalOffset);
 				road.transform.rotation = part.rotation;
 				Vector3 scale = prefab.transform.localScale;

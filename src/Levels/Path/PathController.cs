@@ -34,7 +34,7 @@ namespace Levels.Path
 					pathTapCount = 0;
 					for (int i = 0; i < paths.Length; i++)
 					{
-						this.pathTapCount = pathTapCount + ((!paths[i].RequireTap) ? 0 : 1);
+						pathTapCount += paths[i].RequireTap ? 1 : 0;
 					}
 				}
 				return pathTapCount.Value;

@@ -14,7 +14,7 @@ namespace Levels.Utils
 		public void SetLayer(int layerValue)
 		{
 			_originLayer = originLayer;
-			GameObjectUtils.SetLayerRecursively(base.gameObject, layerValue);
+			GameObjectUtils.SetLayerRecursively(gameObject, layerValue);
 		}
 
 		public void DisableElement()
@@ -44,7 +44,7 @@ namespace Levels.Utils
 			{
 				if (!_originLayer.HasValue)
 				{
-					_originLayer = base.gameObject.layer;
+					_originLayer = gameObject.layer;
 				}
 				return _originLayer.Value;
 			}

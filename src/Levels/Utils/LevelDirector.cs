@@ -88,7 +88,6 @@ namespace Levels.Utils
 
 		public void UpdateTime(float time)
 		{
-			_ = director.isActiveAndEnabled;
 		}
 
 		public void LevelExited()

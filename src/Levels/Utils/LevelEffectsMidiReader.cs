@@ -66,7 +66,7 @@ namespace Levels.Utils
 				// first registration also fire on that channel.
 				ChannelsEffectNoteEvent.Add(channel, this.OnEffectNoteEvent);
 			}
-			ChannelsEffectNoteEvent[channel] = (EffectNoteEvent)System.Delegate.Combine(ChannelsEffectNoteEvent[channel], effectNoteEvent);
+			ChannelsEffectNoteEvent[channel] += effectNoteEvent;
 		}
 
 		public void ReadEffectsMidi()

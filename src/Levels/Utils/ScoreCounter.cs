@@ -77,7 +77,7 @@ namespace Levels.Utils
 			LevelCompleted = true;
 			// If ResetScore was never called, or was called with 0, this divides by zero and gives
 			// NaN or infinity.
-			levelSettings.Progress = (float)_score / (float)_maxScore;
+			levelSettings.Progress = (float)_score / _maxScore;
 		}
 
 		public int Score

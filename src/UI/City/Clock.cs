@@ -95,7 +95,7 @@ namespace UI.City
         void OnScoreChanged(int score, int maxScore)
         {
             if (maxScore != 0)
-                scoreBackground.fillAmount = ((float)score) / ((float)maxScore);
+                scoreBackground.fillAmount = (float)score / maxScore;
             else
                 scoreBackground.fillAmount = 0f;
 

@@ -56,8 +56,6 @@ namespace Utils.GameObjects
         {
             if (item != null) {
 
-                releasedItems.AsReadOnly();
-
                 if (releasedItems.Contains(item)) {
                     releasedItems.Remove(item);
                 }

@@ -137,9 +137,9 @@ namespace UI.City.Menu
         void CheckIfLevelsUnlocked()
         {
             // Starts at 1 because the first level has no predecessor.
-            for (int i = 1; i < this.buttons.Length; i++)
+            for (int i = 1; i < buttons.Length; i++)
             {
-                buttons[i].CheckIfLockLevel(this.buttons[i - 1]);
+                buttons[i].CheckIfLockLevel(buttons[i - 1]);
             }
         }
 

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using DG.Tweening;
 using Levels.Elements;
 using PelviNia.AndroidNativeAudio;
@@ -43,9 +45,9 @@ namespace Levels
 
 		private int releaseMusicID = -1;
 
-		private System.Collections.Generic.List<string> audioPathsData;
+		private List<string> audioPathsData;
 
-		public System.Collections.Generic.List<int> audioMusicIDList = new System.Collections.Generic.List<int>();
+		public List<int> audioMusicIDList = new List<int>();
 
 		private float audioSummedTime;
 
@@ -242,13 +244,13 @@ namespace Levels
 			if (!_loaded)
 			{
 				LevelSpeed = 1f;
-				audioPathsData = new System.Collections.Generic.List<string>();
+				audioPathsData = new List<string>();
 				string[] audioIDs = LevelSettings.Current.AudioIDs;
 				foreach (string audioID in audioIDs)
 				{
 					audioPathsData.Add(audioID);
 				}
-				audioMusicIDList = new System.Collections.Generic.List<int>();
+				audioMusicIDList = new List<int>();
 				foreach (string audioPath in audioPathsData)
 				{
 					audioMusicIDList.Add(-1);
@@ -384,7 +386,7 @@ namespace Levels
 		/// Restarts the section silently from zero, then gives the callback one second of playback
 		/// before it calibrates.
 		/// </summary>
-		private System.Collections.IEnumerator PrepareCalibration(UnityAction<LevelSoundtrack> preCalibrateCallback)
+		private IEnumerator PrepareCalibration(UnityAction<LevelSoundtrack> preCalibrateCallback)
 		{
 			Calibrate();
 			yield return new WaitForSeconds(1f);
@@ -486,7 +488,7 @@ namespace Levels
 			menuMusicSynchronized = false;
 		}
 
-		private System.Collections.IEnumerator WaitForRelease()
+		private IEnumerator WaitForRelease()
 		{
 			float startTime = Time.realtimeSinceStartup;
 			do
@@ -607,7 +609,7 @@ namespace Levels
 			checkAudioCoroutine = StartCoroutine(CheckAudioTime(audioSummedTime, audioID));
 		}
 
-		private System.Collections.IEnumerator CheckAudioTime(float nextAudio, int audioID)
+		private IEnumerator CheckAudioTime(float nextAudio, int audioID)
 		{
 			if (audioID == 0)
 			{
@@ -692,7 +694,7 @@ namespace Levels
 			StartCoroutine("RestoreAudioCoro", 2f);
 		}
 
-		private System.Collections.IEnumerator RestoreAudioCoro(float targetTime)
+		private IEnumerator RestoreAudioCoro(float targetTime)
 		{
 			float time = 0f;
 			// The volume and the fade time only move forward while unpaused, so the 2 s ramp

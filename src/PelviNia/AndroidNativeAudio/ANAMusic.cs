@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace PelviNia.AndroidNativeAudio
@@ -48,7 +49,7 @@ namespace PelviNia.AndroidNativeAudio
     /// </summary>
     public static class ANAMusic
     {
-        private static readonly System.Collections.Generic.Dictionary<int, AndroidMediaPlayer> players = new System.Collections.Generic.Dictionary<int, AndroidMediaPlayer>();
+        private static readonly Dictionary<int, AndroidMediaPlayer> players = new Dictionary<int, AndroidMediaPlayer>();
 
         private static void CallPlayer(int musicID, string methodName, params object[] args)
         {

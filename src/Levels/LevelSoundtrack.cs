@@ -328,21 +328,7 @@ namespace Levels
 			ANAMusic.play(MusicID, null);
 			if (MusicID >= 0)
 			{
-				float sectionStart;
-				// Each later section starts 16 s after the one before it, from the first section's
-				// switch, so the seek offset is taken from whichever section is playing.
-				if (TimeController.instance.GamePlayTime < 17f)
-				{
-					sectionStart = 1f;
-				}
-				else
-				{
-					sectionStart = 1f + 16f * Mathf.FloorToInt((TimeController.instance.GamePlayTime - 1f) / 16f);
-				}
-				// For example, gameplay at 20 s with 0.1 s fixed latency seeks to (20 + 0.1 - 17)
-				// * 1000 = 3100 ms.
-				float seekPosition = (TimeController.instance.GamePlayTime + fixedLatency - sectionStart) * 1000f;
-				ANAMusic.seekTo(MusicID, (int)seekPosition);
+				SeekToPlayingSection();
 				Volume = 1f;
 			}
 		}
@@ -660,17 +646,7 @@ namespace Levels
 		{
 			if (MusicID > 0 && turboSoundID > 0)
 			{
-				float sectionStart;
-				if (TimeController.instance.GamePlayTime < 17f)
-				{
-					sectionStart = 1f;
-				}
-				else
-				{
-					sectionStart = 1f + 16f * Mathf.FloorToInt((TimeController.instance.GamePlayTime - 1f) / 16f);
-				}
-				float seekPosition = (TimeController.instance.GamePlayTime + fixedLatency - sectionStart) * 1000f;
-				ANAMusic.seekTo(MusicID, (int)seekPosition);
+				SeekToPlayingSection();
 				ANAMusic.pause(turboSoundID);
 				ANAMusic.seekTo(turboSoundID, 0);
 				RestoreAudioAfterTurbo();
@@ -708,6 +684,29 @@ namespace Levels
 				}
 				yield return null;
 			}
+		}
+
+		/// <summary>
+		/// Seeks the playing section to gameplay time plus the fixed latency, measured from the
+		/// start of that section.
+		/// </summary>
+		private void SeekToPlayingSection()
+		{
+			float sectionStart;
+			// Each later section starts 16 s after the one before it, from the first section's
+			// switch, so the seek offset is taken from whichever section is playing.
+			if (TimeController.instance.GamePlayTime < 17f)
+			{
+				sectionStart = 1f;
+			}
+			else
+			{
+				sectionStart = 1f + 16f * Mathf.FloorToInt((TimeController.instance.GamePlayTime - 1f) / 16f);
+			}
+			// For example, gameplay at 20 s with 0.1 s fixed latency seeks to (20 + 0.1 - 17)
+			// * 1000 = 3100 ms.
+			float seekPosition = (TimeController.instance.GamePlayTime + fixedLatency - sectionStart) * 1000f;
+			ANAMusic.seekTo(MusicID, (int)seekPosition);
 		}
 
 		/// <summary>
